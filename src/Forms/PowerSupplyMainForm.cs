@@ -532,9 +532,8 @@ namespace LORREVEX.Forms
                         powerSupplyOptionsData.SettingsOptionsMultiChannel[i].AutoReset = powerSupplyOptionsData.SettingsOptions.AutoReset;
                         powerSupplyOptionsData.SettingsOptionsMultiChannel[i].AutoResetOnEnd = powerSupplyOptionsData.SettingsOptions.AutoResetOnEnd;
 
-                        // Every channel's Settings receives Chart[0], not Chart[i], while each
-                        // Measurement below receives its own chart.
-                        Settings[i] = new Settings(Logger, Trace, powerSupplyOptionsData.SettingsOptionsMultiChannel[i], PowerSupply, Chart[0],
+                        // Each channel's Settings, like its Measurement below, records in its own chart.
+                        Settings[i] = new Settings(Logger, Trace, powerSupplyOptionsData.SettingsOptionsMultiChannel[i], PowerSupply, Chart[i],
                                                   i, voltages[i], currents[i]);
                         ToolStripItem item = settingsToolStripMenuItem.DropDownItems.Add(string.Format("Channel: {0}", i + 1));
                         AddDockForm(Settings[i], item);
@@ -951,16 +950,13 @@ namespace LORREVEX.Forms
             }
         }
 
-        /// <summary>
-        /// The simulated N6700B path keeps four channels but builds an AgilentE3634A on the line.
-        /// </summary>
         private void InitAgilentN6700BviaLine()
         {
             try
             {
                 numberChannels = 4;
                 Communication = new Line(Logger, Trace, "Communication", powerSupplyOptionsData.CommunicationOptions, -1);
-                PowerSupply = new AgilentE3634A(Communication, true);
+                PowerSupply = new AgilentN6700B(Communication);
             }
             catch (Exception e)
             {

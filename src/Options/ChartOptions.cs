@@ -80,6 +80,7 @@ namespace LORREVEX.Options
             this.CardName = "Chart";
             this.VoltageDataPoints = new List<DataPoint>();
             this.AimVoltageDataPoints = new List<DataPoint>();
+            this.CurrentDataPoints = new List<DataPoint>();
             this.MaximumCurrentDataPoints = new List<DataPoint>();
             this.Interval = 3600;
         }
