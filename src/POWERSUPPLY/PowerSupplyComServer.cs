@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Threading;
 using System.Windows.Forms;
 using LORREVEX.Framework.Forms;
 
@@ -38,7 +37,7 @@ namespace LORREVEX.POWERSUPPLY
     }
 
     /// <summary>
-    /// The automation object: InitEx starts the program on a window thread of its own, the
+    /// The automation object: InitEx starts the program on the calling thread, the
     /// PowerSupplyInterface property drives it and Close ends it.
     /// </summary>
     [ComVisible(true)]
@@ -47,7 +46,6 @@ namespace LORREVEX.POWERSUPPLY
     public class PowerSupplyComServerInterface
     {
         private MainForm mainForm;
-        private Thread thread;
 
         /// <summary>
         /// Starts the program.
@@ -69,49 +67,27 @@ namespace LORREVEX.POWERSUPPLY
         /// <param name="p15">Reserved.</param>
         public void InitEx(bool canClose, bool hideOnExit, bool showInTaskBar, bool toolWindow, bool hideOnStartup, bool showSplashScreen, string setupPath, string instanceName, bool keepWindowPositions, bool topMost, bool p11, bool hardwareActive, string caller, string p14, string p15)
         {
-            Exception error = null;
-            ManualResetEvent started = new ManualResetEvent(false);
-            thread = new Thread(() =>
+            PowerSupplyProgram program = new PowerSupplyProgram(setupPath == string.Empty ? new[] { "-i", instanceName } : new[] { setupPath, "-i", instanceName });
+            program.HardwareActive = hardwareActive;
+            program.CanClose = canClose;
+            program.HideOnExit = hideOnExit;
+            mainForm = program.CreateMainForm();
+            mainForm.ShowInTaskbar = showInTaskBar;
+            mainForm.TopMost = topMost;
+            if (toolWindow)
             {
-                try
-                {
-                    PowerSupplyProgram program = new PowerSupplyProgram(setupPath == string.Empty ? new string[] { "-i", instanceName } : new[] { setupPath, "-i", instanceName });
-                    program.HardwareActive = hardwareActive;
-                    program.CanClose = canClose;
-                    program.HideOnExit = hideOnExit;
-                    mainForm = program.CreateMainForm();
-                    mainForm.ShowInTaskbar = showInTaskBar;
-                    mainForm.TopMost = topMost;
-                    if (toolWindow)
-                    {
-                        mainForm.FormBorderStyle = FormBorderStyle.SizableToolWindow;
-                    }
-                    if (caller.Trim() != string.Empty)
-                    {
-                        mainForm.Text += " - " + caller.Trim();
-                    }
-                    if (!hideOnStartup)
-                    {
-                        mainForm.Show();
-                    }
-                    IntPtr handle = mainForm.Handle;
-                }
-                catch (Exception e)
-                {
-                    error = e;
-                }
-                started.Set();
-                if (error == null)
-                {
-                    Application.Run();
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            started.WaitOne();
-            if (error != null)
+                mainForm.FormBorderStyle = FormBorderStyle.SizableToolWindow;
+            }
+            if (caller.Trim() != string.Empty)
             {
-                throw new Exception("Can't start PowerSupply: " + error.Message, error);
+                mainForm.Text += " - " + caller.Trim();
+            }
+            // The window handle exists from the start, so that Close saves the setup even when
+            // the window was never shown.
+            mainForm.Handle.ToString();
+            if (!hideOnStartup)
+            {
+                mainForm.Show();
             }
         }
 
@@ -124,19 +100,19 @@ namespace LORREVEX.POWERSUPPLY
         }
 
         /// <summary>
-        /// Ends the program: its setup is saved and its window thread ends.
+        /// Ends the program; its setup is saved. An automation server ends with it.
         /// </summary>
         public void Close()
         {
             if (mainForm != null)
             {
-                mainForm.Invoke(new Action(() =>
-                {
-                    mainForm.ForceClose();
-                    Application.ExitThread();
-                }));
-                thread.Join();
+                mainForm.ForceClose();
+                mainForm.Dispose();
                 mainForm = null;
+                if (Application.MessageLoop)
+                {
+                    Application.ExitThread();
+                }
             }
         }
     }

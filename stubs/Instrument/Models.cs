@@ -54,7 +54,7 @@ namespace Instrument
         /// </summary>
         private static Supply Toellner887x()
         {
-            ScpiSupply supply = new ScpiSupply("TOELLNER,TOE8872,0,1.00", 1, 100, 100, "\r\n");
+            ScpiSupply supply = new ScpiSupply("TOELLNER,TOE887x,0,1.00", 1, 100, 100, "\r\n");
             supply.AddSetPoints("VOLT", "CURR", "OUTP", "000.00");
             supply.AddMeasurements("MEAS:VOLT", "MEAS:CURR", "000.00");
             supply.Add("SENS:VOLT:DET", c => c.Sense ? "EXT" : "INT", (c, a) => c.Sense = Supply.Choice(a, "EXT", "INT") == "EXT");
@@ -71,7 +71,7 @@ namespace Instrument
             supply.AddSetPoints("VOLT", "CURR", "OUTP", "00.000");
             supply.AddMeasurements("MEAS:VOLT", "MEAS:CURR", "00.000");
             supply.Add("SENS:VOLT:DET", c => c.Sense ? "EXT" : "INT", (c, a) => c.Sense = Supply.Choice(a, "EXT", "INT") == "EXT");
-            supply.Add("INST", c => "OUT" + c.Number, (c, a) => supply.Select(Supply.Choice(a, "OUT1", "OUT2")[3] - '0'));
+            supply.Add("INST", c => "OUT" + c.Number, (c, a) => supply.Select(Supply.Choice(a, "OUT1", "OUT2") == "OUT1" ? 1 : 2));
             supply.Add("INST:NSEL", c => c.Number.ToString(), (c, a) => supply.Select(int.TryParse(a, out int n) ? n : 0));
             supply.Add("SYST:REM", null, (c, a) => { });
             return supply;

@@ -33,9 +33,7 @@ namespace LORREVEX.Framework.Options
         private bool pushing;
 
         #region Constructor
-        /// <summary>
-        /// An empty dialog body.
-        /// </summary>
+        /// <summary>An empty dialog body.</summary>
         public OptionsBaseControl()
         {
             InitializeComponent();
@@ -53,17 +51,13 @@ namespace LORREVEX.Framework.Options
         /// </summary>
         public event EventHandler OkClick;
 
-        /// <summary>
-        /// The Cancel button, for Form.CancelButton.
-        /// </summary>
+        /// <summary>The Cancel button, for Form.CancelButton.</summary>
         public IButtonControl CancelButton
         {
             get { return cancelButton; }
         }
 
-        /// <summary>
-        /// The OK button, for Form.AcceptButton.
-        /// </summary>
+        /// <summary>The OK button, for Form.AcceptButton.</summary>
         public IButtonControl OkButton
         {
             get { return okButton; }
@@ -72,18 +66,12 @@ namespace LORREVEX.Framework.Options
         private void OkButtonClick(object sender, EventArgs e)
         {
             CommitBindings();
-            if (OkClick != null)
-            {
-                OkClick(this, e);
-            }
+            OkClick?.Invoke(this, e);
         }
 
         private void CancelButtonClick(object sender, EventArgs e)
         {
-            if (CancelClick != null)
-            {
-                CancelClick(this, e);
-            }
+            CancelClick?.Invoke(this, e);
         }
         #endregion
 
@@ -145,9 +133,7 @@ namespace LORREVEX.Framework.Options
             treeView.Nodes.Add(treeNode);
         }
 
-        /// <summary>
-        /// The controls of the page area: the pages added so far.
-        /// </summary>
+        /// <summary>The controls of the page area: the pages added so far.</summary>
         public Control.ControlCollection GetOptionsControls()
         {
             return pagePanel.Controls;
@@ -162,9 +148,7 @@ namespace LORREVEX.Framework.Options
             return treeView.Nodes.Count > 0 ? treeView.Nodes[0] : null;
         }
 
-        /// <summary>
-        /// Width of the tree on the left.
-        /// </summary>
+        /// <summary>Width of the tree on the left.</summary>
         public void SetTreeViewPanelWidth(int value)
         {
             treeView.Width = value;
@@ -260,29 +244,24 @@ namespace LORREVEX.Framework.Options
         #region Binding
         /// <summary>
         /// Binds every control of every page, at any depth, whose Tag is a string
-        /// "ControlProperty:Path" to the property at Path in optionsData. Path is a dotted list
-        /// of property names; a name ending in a number is an element of a list or array
-        /// property ("ToolOptions0" is ToolOptions[0]); '%' is replaced by the page's
-        /// InstanceNumber. The control is set from the option now, and each change of the control
-        /// is written to the option at once; decimal, int, enum and string values are converted,
-        /// NumericUpDown values are clipped to the control's range. A Tag whose path cannot be
-        /// followed is ignored. Calling it again drops the earlier bindings.
+        /// "ControlProperty:Path" to the property at Path in optionsData. Path is a dotted list of
+        /// property names; a name ending in a number is an element of a list or array property
+        /// ("ToolOptions0" is ToolOptions[0]); '%' stands for the page's InstanceNumber. The
+        /// control is set from the option now and each change of the control is written to the
+        /// option at once, converting decimal, int, enum and string; NumericUpDown values are
+        /// clipped to the control's range. Tags whose path cannot be followed are ignored.
+        /// Calling it again drops the earlier bindings.
         /// </summary>
         public void SetBinding(OptionsData optionsData)
         {
-            foreach (TagBinding binding in bindings)
-            {
-                binding.Unsubscribe();
-            }
-            bindings.Clear();
+            ClearBindings();
             if (optionsData == null)
             {
                 return;
             }
             foreach (Control page in pagePanel.Controls)
             {
-                OptionsControl optionsControl = page as OptionsControl;
-                BindControls(page, optionsData, optionsControl != null ? optionsControl.InstanceNumber : 0);
+                BindControls(page, optionsData, page is OptionsControl ? ((OptionsControl)page).InstanceNumber : 0);
             }
         }
 
@@ -291,18 +270,30 @@ namespace LORREVEX.Framework.Options
             foreach (Control control in parent.Controls)
             {
                 string tag = control.Tag as string;
-                if (tag != null && tag.IndexOf(':') > 0)
+                TagBinding binding = tag != null && tag.IndexOf(':') > 0 ? TagBinding.Create(control, tag, root, instanceNumber) : null;
+                if (binding != null)
                 {
-                    TagBinding binding = TagBinding.Create(this, control, tag, root, instanceNumber);
-                    if (binding != null)
+                    bindings.Add(binding);
+                    foreach (string eventName in binding.Events)
                     {
-                        bindings.Add(binding);
-                        binding.Push();
+                        control.GetType().GetEvent(eventName).AddEventHandler(control, new EventHandler(BoundControlChanged));
                     }
+                    Push(binding);
                 }
-                OptionsControl optionsControl = control as OptionsControl;
-                BindControls(control, root, optionsControl != null ? optionsControl.InstanceNumber : instanceNumber);
+                BindControls(control, root, control is OptionsControl ? ((OptionsControl)control).InstanceNumber : instanceNumber);
             }
+        }
+
+        private void ClearBindings()
+        {
+            foreach (TagBinding binding in bindings)
+            {
+                foreach (string eventName in binding.Events)
+                {
+                    binding.Control.GetType().GetEvent(eventName).RemoveEventHandler(binding.Control, new EventHandler(BoundControlChanged));
+                }
+            }
+            bindings.Clear();
         }
 
         /// <summary>
@@ -313,163 +304,158 @@ namespace LORREVEX.Framework.Options
         {
             foreach (TagBinding binding in bindings)
             {
-                NumericUpDown numericUpDown = binding.Control as NumericUpDown;
-                if (numericUpDown != null)
+                if (binding.Control is NumericUpDown)
                 {
-                    numericUpDown.Value.ToString(CultureInfo.InvariantCulture);
+                    ((NumericUpDown)binding.Control).Value.ToString(CultureInfo.InvariantCulture);
+                }
+            }
+        }
+
+        private void BoundControlChanged(object sender, EventArgs e)
+        {
+            if (pushing)
+            {
+                return;
+            }
+            foreach (TagBinding binding in bindings.ToArray())
+            {
+                if (binding.Control == sender)
+                {
+                    Pull(binding);
                 }
             }
         }
 
         /// <summary>
-        /// One control property bound to one option property.
+        /// Sets the control from the option. Change events it raises are not written back, but
+        /// the page's own handlers run (e.g. the device type combo showing its fields).
         /// </summary>
-        private sealed class TagBinding
+        private void Push(TagBinding binding)
         {
-            private readonly OptionsBaseControl owner;
-            private readonly PropertyInfo controlProperty;
-            private readonly object target;
-            private readonly PropertyInfo targetProperty;
-            private readonly List<EventInfo> events = new List<EventInfo>();
-
-            public readonly Control Control;
-
-            private TagBinding(OptionsBaseControl owner, Control control, PropertyInfo controlProperty, object target, PropertyInfo targetProperty)
+            bool wasPushing = pushing;
+            pushing = true;
+            try
             {
-                this.owner = owner;
-                Control = control;
-                this.controlProperty = controlProperty;
-                this.target = target;
-                this.targetProperty = targetProperty;
-
-                // Checked -> CheckedChanged, Value -> ValueChanged, Text -> TextChanged,
-                // SelectedItem/SelectedIndex/SelectedValue -> SelectedIndexChanged; a combo box's
-                // Text also follows its selection.
-                string name = controlProperty.Name;
-                AddEvent(name.StartsWith("Selected", StringComparison.Ordinal) ? "SelectedIndexChanged" : name + "Changed");
-                if (control is ComboBox && name == "Text")
+                object value = binding.TargetProperty.GetValue(binding.Target, null);
+                ComboBox comboBox = binding.Control as ComboBox;
+                NumericUpDown numericUpDown = binding.Control as NumericUpDown;
+                if (comboBox != null && binding.ControlProperty.Name == "SelectedItem")
                 {
-                    AddEvent("SelectedIndexChanged");
+                    // Items are matched by text, so an enum option selects its name.
+                    string text = Convert.ToString(value, CultureInfo.InvariantCulture);
+                    for (int i = 0; i < comboBox.Items.Count; i++)
+                    {
+                        if (Convert.ToString(comboBox.Items[i], CultureInfo.InvariantCulture) == text)
+                        {
+                            comboBox.SelectedIndex = i;
+                            break;
+                        }
+                    }
+                }
+                else if (numericUpDown != null && binding.ControlProperty.Name == "Value")
+                {
+                    decimal number = (decimal)ConvertValue(value, typeof(decimal));
+                    numericUpDown.Value = Math.Min(numericUpDown.Maximum, Math.Max(numericUpDown.Minimum, number));
+                }
+                else
+                {
+                    binding.ControlProperty.SetValue(binding.Control, ConvertValue(value, binding.ControlProperty.PropertyType), null);
                 }
             }
+            catch (Exception exception)
+            {
+                System.Diagnostics.Debug.WriteLine("Options binding of " + binding.Control.Name + ": " + exception.Message);
+            }
+            finally
+            {
+                pushing = wasPushing;
+            }
+        }
+
+        /// <summary>
+        /// Writes the control's value to the option, then shows it in the other controls bound to
+        /// the same option. A value that does not convert (text that is no number) is dropped.
+        /// </summary>
+        private void Pull(TagBinding binding)
+        {
+            try
+            {
+                object value = binding.ControlProperty.GetValue(binding.Control, null);
+                value = value != null ? ConvertValue(value, binding.TargetProperty.PropertyType) : null;
+                if (value == null || Equals(value, binding.TargetProperty.GetValue(binding.Target, null)))
+                {
+                    return;
+                }
+                binding.TargetProperty.SetValue(binding.Target, value, null);
+            }
+            catch (Exception exception)
+            {
+                System.Diagnostics.Debug.WriteLine("Options binding of " + binding.Control.Name + ": " + exception.Message);
+                return;
+            }
+            foreach (TagBinding other in bindings)
+            {
+                if (other != binding && other.Target == binding.Target && other.TargetProperty.Name == binding.TargetProperty.Name)
+                {
+                    Push(other);
+                }
+            }
+        }
+
+        private static object ConvertValue(object value, Type type)
+        {
+            if (value == null)
+            {
+                return type.IsValueType ? Activator.CreateInstance(type) : null;
+            }
+            if (type.IsInstanceOfType(value))
+            {
+                return value;
+            }
+            if (type.IsEnum)
+            {
+                return value is string ? Enum.Parse(type, (string)value, true) : Enum.ToObject(type, value);
+            }
+            return type == typeof(string) ? Convert.ToString(value, CultureInfo.InvariantCulture) : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>One control property bound to one option property.</summary>
+        private sealed class TagBinding
+        {
+            public Control Control;
+            public PropertyInfo ControlProperty;
+            public object Target;
+            public PropertyInfo TargetProperty;
+            public List<string> Events = new List<string>();
 
             /// <summary>
             /// The binding for a Tag, or null when the control or the path has no such property.
             /// </summary>
-            public static TagBinding Create(OptionsBaseControl owner, Control control, string tag, object root, int instanceNumber)
+            public static TagBinding Create(Control control, string tag, object root, int instanceNumber)
             {
                 int colon = tag.IndexOf(':');
-                PropertyInfo controlProperty = FindProperty(control.GetType(), tag.Substring(0, colon).Trim());
-                if (controlProperty == null || !controlProperty.CanRead || !controlProperty.CanWrite)
-                {
-                    return null;
-                }
                 string[] names = tag.Substring(colon + 1).Trim().Replace("%", instanceNumber.ToString(CultureInfo.InvariantCulture)).Split('.');
                 object target = root;
                 for (int i = 0; i < names.Length - 1 && target != null; i++)
                 {
                     target = GetMember(target, names[i]);
                 }
-                PropertyInfo targetProperty = target != null ? FindProperty(target.GetType(), names[names.Length - 1]) : null;
-                if (targetProperty == null || !targetProperty.CanRead || !targetProperty.CanWrite)
+                TagBinding binding = new TagBinding { Control = control, Target = target };
+                binding.ControlProperty = FindProperty(control.GetType(), tag.Substring(0, colon).Trim());
+                binding.TargetProperty = target != null ? FindProperty(target.GetType(), names[names.Length - 1]) : null;
+                if (binding.ControlProperty == null || !binding.ControlProperty.CanWrite || binding.TargetProperty == null || !binding.TargetProperty.CanWrite)
                 {
                     return null;
                 }
-                return new TagBinding(owner, control, controlProperty, target, targetProperty);
-            }
-
-            /// <summary>
-            /// Sets the control from the option.
-            /// </summary>
-            public void Push()
-            {
-                bool wasPushing = owner.pushing;
-                owner.pushing = true;
-                try
+                // Checked -> CheckedChanged, Value -> ValueChanged, Text -> TextChanged, Selected*
+                // -> SelectedIndexChanged; a combo box's Text also follows its selection.
+                string name = binding.ControlProperty.Name;
+                binding.AddEvent(name.StartsWith("Selected", StringComparison.Ordinal) ? "SelectedIndexChanged" : name + "Changed");
+                if (control is ComboBox && name == "Text")
                 {
-                    object value = targetProperty.GetValue(target, null);
-                    ComboBox comboBox = Control as ComboBox;
-                    NumericUpDown numericUpDown = Control as NumericUpDown;
-                    if (comboBox != null && controlProperty.Name == "SelectedItem")
-                    {
-                        // Items are matched by text, so an enum option selects its name. Setting
-                        // the selection raises SelectedIndexChanged, which the page may follow.
-                        string text = Convert.ToString(value, CultureInfo.InvariantCulture);
-                        for (int i = 0; i < comboBox.Items.Count; i++)
-                        {
-                            if (Convert.ToString(comboBox.Items[i], CultureInfo.InvariantCulture) == text)
-                            {
-                                comboBox.SelectedIndex = i;
-                                break;
-                            }
-                        }
-                    }
-                    else if (numericUpDown != null && controlProperty.Name == "Value")
-                    {
-                        decimal number = (decimal)ConvertValue(value, typeof(decimal));
-                        numericUpDown.Value = Math.Min(numericUpDown.Maximum, Math.Max(numericUpDown.Minimum, number));
-                    }
-                    else
-                    {
-                        controlProperty.SetValue(Control, ConvertValue(value, controlProperty.PropertyType), null);
-                    }
+                    binding.AddEvent("SelectedIndexChanged");
                 }
-                catch (Exception exception)
-                {
-                    System.Diagnostics.Debug.WriteLine("Options binding of " + Control.Name + ": " + exception.Message);
-                }
-                finally
-                {
-                    owner.pushing = wasPushing;
-                }
-            }
-
-            /// <summary>
-            /// Writes the control's value to the option, and shows it in the other controls bound
-            /// to the same option.
-            /// </summary>
-            public void Pull()
-            {
-                if (owner.pushing)
-                {
-                    return;
-                }
-                object value;
-                try
-                {
-                    value = controlProperty.GetValue(Control, null);
-                    if (value == null)
-                    {
-                        return;
-                    }
-                    value = ConvertValue(value, targetProperty.PropertyType);
-                    if (Equals(value, targetProperty.GetValue(target, null)))
-                    {
-                        return;
-                    }
-                    targetProperty.SetValue(target, value, null);
-                }
-                catch (Exception exception)
-                {
-                    // E.g. text that is no number: the option keeps its value.
-                    System.Diagnostics.Debug.WriteLine("Options binding of " + Control.Name + ": " + exception.Message);
-                    return;
-                }
-                foreach (TagBinding other in owner.bindings)
-                {
-                    if (other != this && other.target == target && other.targetProperty.Name == targetProperty.Name)
-                    {
-                        other.Push();
-                    }
-                }
-            }
-
-            public void Unsubscribe()
-            {
-                foreach (EventInfo eventInfo in events)
-                {
-                    eventInfo.RemoveEventHandler(Control, new EventHandler(ControlChanged));
-                }
+                return binding;
             }
 
             private void AddEvent(string name)
@@ -477,14 +463,8 @@ namespace LORREVEX.Framework.Options
                 EventInfo eventInfo = Control.GetType().GetEvent(name);
                 if (eventInfo != null && eventInfo.EventHandlerType == typeof(EventHandler))
                 {
-                    eventInfo.AddEventHandler(Control, new EventHandler(ControlChanged));
-                    events.Add(eventInfo);
+                    Events.Add(name);
                 }
-            }
-
-            private void ControlChanged(object sender, EventArgs e)
-            {
-                Pull();
             }
 
             /// <summary>
@@ -505,8 +485,8 @@ namespace LORREVEX.Framework.Options
             }
 
             /// <summary>
-            /// The value of a path segment: a property, or for "Name12" (or "Name[12]") element 12
-            /// of the list property Name; null when there is none.
+            /// The value of a path segment: a property, or for "Name12" element 12 of the list
+            /// property Name; null when there is none.
             /// </summary>
             private static object GetMember(object value, string name)
             {
@@ -515,50 +495,23 @@ namespace LORREVEX.Framework.Options
                 {
                     return property.GetValue(value, null);
                 }
-                Match match = Regex.Match(name, @"^(.+?)\[?(\d+)\]?$");
+                Match match = Regex.Match(name, @"^(.+?)(\d+)$");
                 property = match.Success ? FindProperty(value.GetType(), match.Groups[1].Value) : null;
                 IList list = property != null ? property.GetValue(value, null) as IList : null;
                 int index = list != null ? int.Parse(match.Groups[2].Value, CultureInfo.InvariantCulture) : -1;
                 return index >= 0 && index < list.Count ? list[index] : null;
             }
-
-            private static object ConvertValue(object value, Type type)
-            {
-                if (value == null)
-                {
-                    return type.IsValueType ? Activator.CreateInstance(type) : null;
-                }
-                if (type.IsInstanceOfType(value))
-                {
-                    return value;
-                }
-                if (type.IsEnum)
-                {
-                    return value is string ? Enum.Parse(type, (string)value, true) : Enum.ToObject(type, value);
-                }
-                if (type == typeof(string))
-                {
-                    return Convert.ToString(value, CultureInfo.InvariantCulture);
-                }
-                return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
-            }
         }
         #endregion
 
         #region Component Designer generated code
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
+        /// <summary>Clean up any resources being used.</summary>
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
-                foreach (TagBinding binding in bindings)
-                {
-                    binding.Unsubscribe();
-                }
-                bindings.Clear();
+                ClearBindings();
                 if (components != null)
                 {
                     components.Dispose();
@@ -577,9 +530,6 @@ namespace LORREVEX.Framework.Options
             cancelButton = new Button();
             buttonPanel.SuspendLayout();
             SuspendLayout();
-            // 
-            // treeView
-            // 
             treeView.Dock = DockStyle.Left;
             treeView.HideSelection = false;
             treeView.Location = new Point(0, 0);
@@ -587,26 +537,17 @@ namespace LORREVEX.Framework.Options
             treeView.Size = new Size(160, 402);
             treeView.TabIndex = 0;
             treeView.AfterSelect += TreeViewAfterSelect;
-            // 
-            // splitter
-            // 
             splitter.Location = new Point(160, 0);
             splitter.Name = "splitter";
             splitter.Size = new Size(4, 402);
             splitter.TabIndex = 1;
             splitter.TabStop = false;
-            // 
-            // pagePanel
-            // 
             pagePanel.Dock = DockStyle.Fill;
             pagePanel.Location = new Point(164, 0);
             pagePanel.Name = "pagePanel";
             pagePanel.Padding = new Padding(4);
             pagePanel.Size = new Size(460, 402);
             pagePanel.TabIndex = 2;
-            // 
-            // okButton
-            // 
             okButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             okButton.Location = new Point(456, 8);
             okButton.Name = "okButton";
@@ -615,9 +556,6 @@ namespace LORREVEX.Framework.Options
             okButton.Text = "OK";
             okButton.UseVisualStyleBackColor = true;
             okButton.Click += OkButtonClick;
-            // 
-            // cancelButton
-            // 
             cancelButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             cancelButton.Location = new Point(540, 8);
             cancelButton.Name = "cancelButton";
@@ -626,9 +564,6 @@ namespace LORREVEX.Framework.Options
             cancelButton.Text = "Cancel";
             cancelButton.UseVisualStyleBackColor = true;
             cancelButton.Click += CancelButtonClick;
-            // 
-            // buttonPanel
-            // 
             buttonPanel.Controls.Add(okButton);
             buttonPanel.Controls.Add(cancelButton);
             buttonPanel.Dock = DockStyle.Bottom;
@@ -636,9 +571,6 @@ namespace LORREVEX.Framework.Options
             buttonPanel.Name = "buttonPanel";
             buttonPanel.Size = new Size(624, 40);
             buttonPanel.TabIndex = 3;
-            // 
-            // OptionsBaseControl
-            // 
             Controls.Add(pagePanel);
             Controls.Add(splitter);
             Controls.Add(treeView);

@@ -16,29 +16,14 @@ namespace LORREVEX.Framework.Options
     /// </summary>
     public class GerneralOptionsControl : OptionsControl
     {
-        private IContainer components = null;
         private LORREVEXCheckBox remotingCheckBox;
         private Label channelLabel;
         private LORREVEXTextBox channelTextBox;
 
-        /// <summary>
-        /// Builds the page.
-        /// </summary>
+        /// <summary>Builds the page.</summary>
         public GerneralOptionsControl()
         {
             InitializeComponent();
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -55,8 +40,6 @@ namespace LORREVEX.Framework.Options
             remotingCheckBox.Text = "Remote control (virtual interface served by remoting)";
             channelLabel.AutoSize = true;
             channelLabel.Location = new Point(12, 42);
-            channelLabel.Name = "channelLabel";
-            channelLabel.TabIndex = 1;
             channelLabel.Text = "Remoting channel";
             channelTextBox.Location = new Point(130, 39);
             channelTextBox.Name = "channelTextBox";
@@ -80,15 +63,12 @@ namespace LORREVEX.Framework.Options
     /// </summary>
     public class RemotingOptionsControl : OptionsControl
     {
-        private IContainer components = null;
         private LORREVEXCheckBox remotingCheckBox;
         private Label channelLabel;
         private LORREVEXTextBox channelTextBox;
         private Label hintLabel;
 
-        /// <summary>
-        /// Builds the page with a generic hint for the default channel.
-        /// </summary>
+        /// <summary>Builds the page with a generic hint for the default channel.</summary>
         public RemotingOptionsControl() : this(null)
         {
         }
@@ -102,18 +82,6 @@ namespace LORREVEX.Framework.Options
             InitializeComponent();
             hintLabel.Text = string.Format("Empty channel: {0}\n\"port:name\" serves TCP on that port as well.",
                 string.IsNullOrEmpty(computerName) ? "LORREVEX.<program>" : computerName);
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -131,8 +99,6 @@ namespace LORREVEX.Framework.Options
             remotingCheckBox.Text = "Remoting active";
             channelLabel.AutoSize = true;
             channelLabel.Location = new Point(12, 42);
-            channelLabel.Name = "channelLabel";
-            channelLabel.TabIndex = 1;
             channelLabel.Text = "Channel";
             channelTextBox.Location = new Point(130, 39);
             channelTextBox.Name = "channelTextBox";
@@ -141,8 +107,6 @@ namespace LORREVEX.Framework.Options
             channelTextBox.Tag = "Text:GeneralOptions.RemotingChannel";
             hintLabel.AutoSize = true;
             hintLabel.Location = new Point(127, 66);
-            hintLabel.Name = "hintLabel";
-            hintLabel.TabIndex = 3;
             Controls.Add(remotingCheckBox);
             Controls.Add(channelLabel);
             Controls.Add(channelTextBox);
@@ -161,29 +125,14 @@ namespace LORREVEX.Framework.Options
     /// </summary>
     public class LoggerOptionsControl : OptionsControl
     {
-        private IContainer components = null;
         private Label logLevelLabel;
         private LORREVEXComboBox logLevelComboBox;
         private LORREVEXCheckBox writeFileCheckBox;
 
-        /// <summary>
-        /// Builds the page.
-        /// </summary>
+        /// <summary>Builds the page.</summary>
         public LoggerOptionsControl()
         {
             InitializeComponent();
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -194,8 +143,6 @@ namespace LORREVEX.Framework.Options
             SuspendLayout();
             logLevelLabel.AutoSize = true;
             logLevelLabel.Location = new Point(12, 15);
-            logLevelLabel.Name = "logLevelLabel";
-            logLevelLabel.TabIndex = 0;
             logLevelLabel.Text = "Log level";
             logLevelComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             logLevelComboBox.Items.AddRange(Enum.GetNames(typeof(LogLevel)));
@@ -227,29 +174,14 @@ namespace LORREVEX.Framework.Options
     /// </summary>
     public class ScriptOptionsControl : OptionsControl
     {
-        private IContainer components = null;
         private Label userScreensLabel;
         private LORREVEXNumericUpDown userScreensNumericUpDown;
         private LORREVEXCheckBox designerMenusCheckBox;
 
-        /// <summary>
-        /// Builds the page.
-        /// </summary>
+        /// <summary>Builds the page.</summary>
         public ScriptOptionsControl()
         {
             InitializeComponent();
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -261,8 +193,6 @@ namespace LORREVEX.Framework.Options
             SuspendLayout();
             userScreensLabel.AutoSize = true;
             userScreensLabel.Location = new Point(12, 14);
-            userScreensLabel.Name = "userScreensLabel";
-            userScreensLabel.TabIndex = 0;
             userScreensLabel.Text = "Number of user screens";
             userScreensNumericUpDown.Location = new Point(160, 12);
             userScreensNumericUpDown.Maximum = new decimal(50);
@@ -289,33 +219,16 @@ namespace LORREVEX.Framework.Options
     #endregion
 
     #region Reports
-    /// <summary>
-    /// Page "Reports": number of report views.
-    /// </summary>
+    /// <summary>Page "Reports": number of report views.</summary>
     public class ReportOptionsControl : OptionsControl
     {
-        private IContainer components = null;
         private Label reportFormsLabel;
         private LORREVEXNumericUpDown reportFormsNumericUpDown;
 
-        /// <summary>
-        /// Builds the page.
-        /// </summary>
+        /// <summary>Builds the page.</summary>
         public ReportOptionsControl()
         {
             InitializeComponent();
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -326,8 +239,6 @@ namespace LORREVEX.Framework.Options
             SuspendLayout();
             reportFormsLabel.AutoSize = true;
             reportFormsLabel.Location = new Point(12, 14);
-            reportFormsLabel.Name = "reportFormsLabel";
-            reportFormsLabel.TabIndex = 0;
             reportFormsLabel.Text = "Number of report views";
             reportFormsNumericUpDown.Location = new Point(160, 12);
             reportFormsNumericUpDown.Maximum = new decimal(20);
@@ -352,28 +263,13 @@ namespace LORREVEX.Framework.Options
     /// </summary>
     public class VisualizationOptionsControl : OptionsControl
     {
-        private IContainer components = null;
         private Label traceLevelLabel;
         private LORREVEXComboBox traceLevelComboBox;
 
-        /// <summary>
-        /// Builds the page.
-        /// </summary>
+        /// <summary>Builds the page.</summary>
         public VisualizationOptionsControl()
         {
             InitializeComponent();
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -383,8 +279,6 @@ namespace LORREVEX.Framework.Options
             SuspendLayout();
             traceLevelLabel.AutoSize = true;
             traceLevelLabel.Location = new Point(12, 15);
-            traceLevelLabel.Name = "traceLevelLabel";
-            traceLevelLabel.TabIndex = 0;
             traceLevelLabel.Text = "Trace level";
             traceLevelComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             traceLevelComboBox.Items.AddRange(Enum.GetNames(typeof(TraceLevel)));
@@ -404,32 +298,15 @@ namespace LORREVEX.Framework.Options
     #endregion
 
     #region Status light
-    /// <summary>
-    /// Page "Status light": whether the status light window is shown.
-    /// </summary>
+    /// <summary>Page "Status light": whether the status light window is shown.</summary>
     public class StatusLightOptionsControl : OptionsControl
     {
-        private IContainer components = null;
         private LORREVEXCheckBox activeCheckBox;
 
-        /// <summary>
-        /// Builds the page.
-        /// </summary>
+        /// <summary>Builds the page.</summary>
         public StatusLightOptionsControl()
         {
             InitializeComponent();
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -452,33 +329,16 @@ namespace LORREVEX.Framework.Options
     #endregion
 
     #region Logic designer
-    /// <summary>
-    /// Page "Logic designer": number of logic designers.
-    /// </summary>
+    /// <summary>Page "Logic designer": number of logic designers.</summary>
     public class LayoutConstructorOptionsControl : OptionsControl
     {
-        private IContainer components = null;
         private Label designersLabel;
         private LORREVEXNumericUpDown designersNumericUpDown;
 
-        /// <summary>
-        /// Builds the page.
-        /// </summary>
+        /// <summary>Builds the page.</summary>
         public LayoutConstructorOptionsControl()
         {
             InitializeComponent();
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -489,8 +349,6 @@ namespace LORREVEX.Framework.Options
             SuspendLayout();
             designersLabel.AutoSize = true;
             designersLabel.Location = new Point(12, 14);
-            designersLabel.Name = "designersLabel";
-            designersLabel.TabIndex = 0;
             designersLabel.Text = "Number of logic designers";
             designersNumericUpDown.Location = new Point(160, 12);
             designersNumericUpDown.Maximum = new decimal(20);
@@ -516,30 +374,15 @@ namespace LORREVEX.Framework.Options
     /// </summary>
     public class ToolOptionsControlBase : OptionsControl
     {
-        private IContainer components = null;
         private Label countLabel;
         private LORREVEXNumericUpDown countNumericUpDown;
         private LORREVEXCheckBox hardwareActiveCheckBox;
         private Label hintLabel;
 
-        /// <summary>
-        /// Builds the page.
-        /// </summary>
+        /// <summary>Builds the page.</summary>
         public ToolOptionsControlBase()
         {
             InitializeComponent();
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -552,8 +395,6 @@ namespace LORREVEX.Framework.Options
             SuspendLayout();
             countLabel.AutoSize = true;
             countLabel.Location = new Point(12, 14);
-            countLabel.Name = "countLabel";
-            countLabel.TabIndex = 0;
             countLabel.Text = "Number of tools";
             countNumericUpDown.Location = new Point(160, 12);
             countNumericUpDown.Maximum = new decimal(20);
@@ -569,9 +410,7 @@ namespace LORREVEX.Framework.Options
             hardwareActiveCheckBox.Text = "Hardware active";
             hintLabel.AutoSize = true;
             hintLabel.Location = new Point(12, 72);
-            hintLabel.Name = "hintLabel";
-            hintLabel.TabIndex = 3;
-            hintLabel.Text = "A changed number of tools shows its pages when the options are opened again.";
+            hintLabel.Text = "The pages of added tools show when the options\nare opened again.";
             Controls.Add(countLabel);
             Controls.Add(countNumericUpDown);
             Controls.Add(hardwareActiveCheckBox);
@@ -586,17 +425,12 @@ namespace LORREVEX.Framework.Options
     #endregion
 
     #region User settings
-    /// <summary>
-    /// Page "User settings": the named values a user keeps with the setup.
-    /// </summary>
+    /// <summary>Page "User settings": the named values a user keeps with the setup.</summary>
     public class UserSettingsOptionsControl : OptionsControl
     {
-        private IContainer components = null;
         private UserSettingsControl userSettingsControl;
 
-        /// <summary>
-        /// Builds the page.
-        /// </summary>
+        /// <summary>Builds the page.</summary>
         public UserSettingsOptionsControl()
         {
             InitializeComponent();
@@ -608,18 +442,6 @@ namespace LORREVEX.Framework.Options
         public UserSettingsControl GetUserSettingsControl()
         {
             return userSettingsControl;
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()
@@ -642,24 +464,19 @@ namespace LORREVEX.Framework.Options
     /// </summary>
     public class UserSettingsControl : UserControl
     {
-        private IContainer components = null;
         private DataGridView dataGridView;
         private DataGridViewTextBoxColumn nameColumn;
         private DataGridViewTextBoxColumn valueColumn;
         private List<PersistentValue> setupList = new List<PersistentValue>();
         private bool loading;
 
-        /// <summary>
-        /// Builds an empty table.
-        /// </summary>
+        /// <summary>Builds an empty table.</summary>
         public UserSettingsControl()
         {
             InitializeComponent();
         }
 
-        /// <summary>
-        /// The list shown and edited; null shows an empty table.
-        /// </summary>
+        /// <summary>The list shown and edited; null shows an empty table.</summary>
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public List<PersistentValue> SetupList
         {
@@ -684,9 +501,7 @@ namespace LORREVEX.Framework.Options
             }
         }
 
-        /// <summary>
-        /// Ends a pending cell edit so that its value reaches the list.
-        /// </summary>
+        /// <summary>Ends a pending cell edit so that its value reaches the list.</summary>
         public void CommitLastChanges()
         {
             if (dataGridView.IsCurrentCellInEditMode)
@@ -730,18 +545,6 @@ namespace LORREVEX.Framework.Options
         private void DataGridViewChanged(object sender, EventArgs e)
         {
             WriteList();
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

@@ -1,0 +1,95 @@
+using System.IO;
+using LORREVEX.Framework.Controls;
+using LORREVEX.Framework.Forms;
+using LORREVEX.Framework.IPStepAnalyze;
+using LORREVEX.Framework.Logger;
+using LORREVEX.Framework.Options;
+using Xunit;
+
+namespace PowerSupply.Tests
+{
+    public class FrameworkTests
+    {
+        [Fact]
+        public void LogLineReachesWindowEventAndFileAndLowerLevelsAreDropped()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "PowerSupplyTests", System.Guid.NewGuid().ToString("N"));
+            Logger logger = new Logger(new LoggerOptions { LogLevel = LogLevel.Info }, "Test") { LogPath = path, FileName = "Test" };
+            LogEventArgs seen = null;
+            logger.LogEvent += (sender, e) => seen = e;
+
+            logger.Log("Source", LogLevel.Debug, "dropped");
+            Assert.Null(seen);
+            logger.Log("Source", LogLevel.Error, "Device failed");
+
+            Assert.Equal("Device failed", seen.Message);
+            Assert.Equal(LogLevel.Error, seen.Level);
+            Assert.Equal(1, logger.LogMonitor.Lines.Count);
+            Assert.Equal("Source", logger.LogMonitor.Lines[0].SubItems[2].Text);
+            string file = File.ReadAllText(Path.Combine(path, "Test.log"));
+            Assert.Contains("Error\tSource\tDevice failed", file);
+            Assert.DoesNotContain("dropped", file);
+        }
+
+        [Fact]
+        public void TraceShowsLevelsUpToItsOwn()
+        {
+            Trace trace = new Trace(null, new TraceOptions { TraceLevel = TraceLevel.Normal }, null);
+            trace.Write(TraceLevel.Minimum, "Line", "Write", "*IDN?", "");
+            trace.Write(TraceLevel.Normal, "Line", "Read", "ID", "");
+            trace.Write(TraceLevel.Cyclic, "Line", "Write", "MEAS?", "");
+            Assert.Equal(2, trace.Lines.Count);
+            Assert.Equal("ID", trace.Lines[1].SubItems[3].Text);
+        }
+
+        [Fact]
+        public void MethodeDefinitionSplitsHeaderDeclarationsAndBody()
+        {
+            MethodeDefinition method = new MethodeDefinition();
+            method.GetNodes().Add(new Header { Text = "Measure(cyclic: bool" });
+            method.GetNodes().Add(new Code { Text = "): real" });
+            VariableDeclaration variables = new VariableDeclaration();
+            variables.GetNodes().Add(new Code { Text = "var v: real;" });
+            method.GetNodes().Add(variables);
+            Block body = new Block();
+            body.GetNodes().Add(new Code { Text = "v := 1;" });
+            method.GetNodes().Add(body);
+
+            Assert.Equal("Measure", method.GetName());
+            Assert.Equal(2, method.GetHeaderNodes().Count);
+            Assert.Same(body, method.GetBlock());
+            Assert.Same(variables, method.GetVaraibles());
+            Assert.Empty(method.GetConst().GetNodes());
+            Assert.Equal("", new MethodeDefinition().GetName());
+        }
+
+        [Fact]
+        public void ControlsAreEnabledOnlyAtTheirUserLevelAndTestMode()
+        {
+            LORREVEXButton button = new LORREVEXButton { AllowedUserLevel = UserLevel.Engineer };
+            Assert.False(((System.Windows.Forms.Control)button).Enabled);
+            button.UserLevel = UserLevel.Administrator;
+            Assert.True(((System.Windows.Forms.Control)button).Enabled);
+            button.AllowedTestMode = TestMode.Test;
+            Assert.False(((System.Windows.Forms.Control)button).Enabled);
+            button.TestMode = TestMode.Service;
+            button.Enabled = false;
+            Assert.False(((System.Windows.Forms.Control)button).Enabled);
+        }
+
+        [Fact]
+        public void StatusLightOpensFromItsMenuWhenTheOptionsAskForIt()
+        {
+            using (App app = new App())
+            {
+                Assert.False(Ui.Menu(app.MainForm, "Windows", "Status light").Available);
+                app.MainForm.Options.StatusLightOptions.Active = true;
+                app.MainForm.LoadSetup(app.MainForm.SaveSetup());
+
+                Ui.Menu(app.MainForm, "Windows", "Status light").PerformClick();
+
+                Assert.True(app.MainForm.DockPanel.IsShown(app.MainForm.StatusLight));
+            }
+        }
+    }
+}
