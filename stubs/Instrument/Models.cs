@@ -62,13 +62,15 @@ namespace Instrument
         }
 
         /// <summary>
-        /// RS-232, \r\n, two outputs chosen with "INST OUTn" or ":INST:NSEL n". The driver takes its
-        /// limits from the model in the second *IDN? field.
+        /// RS-232, \r\n, two outputs chosen with "INST OUTn" or ":INST:NSEL n"; OUTP switches both
+        /// outputs together (the driver syncs its channels). The driver takes its limits from the
+        /// model in the second *IDN? field.
         /// </summary>
         private static Supply Toellner8952()
         {
             ScpiSupply supply = new ScpiSupply("TOELLNER,TOE8952-60,0,1.00", 2, 60, 7, "\r\n");
             supply.AddSetPoints("VOLT", "CURR", "OUTP", "00.000");
+            supply.Add("OUTP", null, (c, a) => { foreach (Channel channel in supply.Channels) channel.Output = Supply.Switch(a); });
             supply.AddMeasurements("MEAS:VOLT", "MEAS:CURR", "00.000");
             supply.Add("SENS:VOLT:DET", c => c.Sense ? "EXT" : "INT", (c, a) => c.Sense = Supply.Choice(a, "EXT", "INT") == "EXT");
             supply.Add("INST", c => "OUT" + c.Number, (c, a) => supply.Select(Supply.Choice(a, "OUT1", "OUT2") == "OUT1" ? 1 : 2));
