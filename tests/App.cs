@@ -11,9 +11,9 @@ namespace PowerSupply.Tests
     /// </summary>
     internal sealed class App : IDisposable
     {
-        public App(string setup = null, params string[] args)
+        public App(string setup = null, string dataPath = null, params string[] args)
         {
-            DataPath = Path.Combine(Path.GetTempPath(), "PowerSupplyTests", Guid.NewGuid().ToString("N"));
+            DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "PowerSupplyTests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataPath);
             if (setup != null)
             {
