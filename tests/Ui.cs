@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 
 namespace PowerSupply.Tests
@@ -45,6 +46,62 @@ namespace PowerSupply.Tests
                 items = item.DropDownItems;
             }
             return item;
+        }
+
+        /// <summary>
+        /// Opens a modal dialog and, while it is shown, acts on it like a user; the dialog is
+        /// closed if the action leaves it open.
+        /// </summary>
+        public static void WhileModal<T>(Action open, Action<T> act) where T : Form
+        {
+            Exception error = null;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    T dialog = form as T;
+                    if (dialog != null && dialog.Visible)
+                    {
+                        timer.Stop();
+                        try
+                        {
+                            act(dialog);
+                        }
+                        catch (Exception exception)
+                        {
+                            error = exception;
+                        }
+                        if (dialog.Visible)
+                        {
+                            dialog.Close();
+                        }
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            open();
+            timer.Dispose();
+            if (error != null)
+            {
+                throw error;
+            }
+        }
+
+        /// <summary>
+        /// Shows the options page of the given title.
+        /// </summary>
+        public static void ShowPage(LORREVEX.Framework.Options.OptionsDialog dialog, string title)
+        {
+            TreeView tree = dialog.GetTree().TreeView;
+            foreach (TreeNode node in tree.Nodes)
+            {
+                if (node.Text == title)
+                {
+                    tree.SelectedNode = node;
+                }
+            }
         }
 
         private static void Assert(bool condition, string message)
