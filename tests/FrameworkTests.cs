@@ -91,5 +91,30 @@ namespace PowerSupply.Tests
                 Assert.True(app.MainForm.DockPanel.IsShown(app.MainForm.StatusLight));
             }
         }
+
+        [Fact]
+        public void ToolThatCannotBeCreatedIsDisabledAndTheReasonLogged()
+        {
+            using (App app = new App())
+            {
+                app.MainForm.Options.ToolsOptions.Count = 1;
+                app.MainForm.Options.ToolsOptions.ToolOptions = new[] { new ToolOptions { Active = true, Tool = "Scope" } };
+                app.MainForm.LoadSetup(app.MainForm.SaveSetup());
+
+                System.Windows.Forms.ToolStripMenuItem item = Ui.Menu(app.MainForm, "Tools", "Tool 1");
+                Assert.False(item.Enabled);
+                Assert.Contains("Can't create toolmonitor: Tool 1", app.Log);
+            }
+        }
+
+        [Fact]
+        public void HelpDocumentIsWrittenToTheDataFolder()
+        {
+            using (App app = new App())
+            {
+                Ui.Menu(app.MainForm, "Help", "PowerSupply help").PerformClick();
+                Assert.Contains("<h1>PowerSupply</h1>", File.ReadAllText(Path.Combine(app.DataPath, "help.html")));
+            }
+        }
     }
 }
