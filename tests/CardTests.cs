@@ -131,5 +131,22 @@ namespace PowerSupply.Tests
                 Assert.Equal(3.0, app.MainForm.Chart[1].AimVoltage());
             }
         }
+    
+        [Fact]
+        public void AutoOpenOpensTheLineAndResetOnStartupResetsTheDevice()
+        {
+            int port = SimulatedInstrument.NextPort();
+            PowerSupplyOptionsData options = (PowerSupplyOptionsData)LORREVEX.Framework.Options.OptionsBase.LoadFromString(DeviceTests.Setup("Toellner 887x via RS232", port), typeof(PowerSupplyOptionsData));
+            options.CommunicationOptions.AutoOpen = true;
+            options.SettingsOptions.AutoReset = true;
+            using (SimulatedInstrument.OnComPort("Toellner887x", port))
+            using (App app = new App(options.SaveToString()))
+            {
+                Assert.True(app.MainForm.Communication.IsOpen());
+                Assert.Equal(0.0, app.MainForm.Chart[0].AimVoltage());
+                Assert.Contains(app.MainForm.Communication.LogLines.Cast<ListViewItem>(), line => line.SubItems[2].Text == "*RST;*OPC?");
+                Assert.DoesNotContain("\tError\t", app.Log);
+            }
+        }
     }
 }

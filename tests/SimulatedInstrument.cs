@@ -34,6 +34,7 @@ namespace PowerSupply.Tests
         /// </summary>
         public static SimulatedInstrument OnComPort(string model, int port, int units = 1)
         {
+            File.Delete("COM" + port);
             return new SimulatedInstrument("sh", Stubs("instrument.sh") + " " + model + " COM" + port + " " + units).WaitForLink("COM" + port);
         }
 
@@ -66,6 +67,7 @@ namespace PowerSupply.Tests
         /// </summary>
         public static SimulatedInstrument Fake(int port, string command)
         {
+            File.Delete("COM" + port);
             return new SimulatedInstrument("socat", "PTY,link=COM" + port + ",raw,echo=0 EXEC:\"" + command + "\"").WaitForLink("COM" + port);
         }
 
@@ -90,9 +92,10 @@ namespace PowerSupply.Tests
 
         public void Dispose()
         {
+            // Ended by SIGTERM, so that socat removes its link.
             if (!process.HasExited)
             {
-                process.Kill();
+                Process.Start("kill", process.Id.ToString()).WaitForExit();
             }
             process.WaitForExit();
         }

@@ -29,28 +29,48 @@ namespace LORREVEX.Framework.Forms
         }
 
         /// <summary>
-        /// Creates a line whose log has the given column titles and widths.
+        /// Creates a line whose log has the given column titles and widths; with AutoOpen it opens
+        /// at once.
         /// </summary>
         public Line(Logger.Logger logger, Trace trace, string title, LineOptions lineOptions, int instance, bool p6, string p7, bool p8, string p9, string[] p10, bool p11, string p12, string[] p13, bool p14, string p15, bool p16, string p17, bool p18, string p19, string[] columnTitles, int[] columnWidths, bool p22, bool p23, bool p24, bool p25, string p26, bool p27, bool p28, bool p29)
             : base(logger, trace, title, instance, lineOptions)
         {
-            LineOptions = lineOptions;
             this.columnTitles = columnTitles;
+            Initialize(lineOptions, columnWidths);
+        }
+
+        /// <summary>
+        /// Creates a line that works with the script engine; with AutoOpen it opens at once.
+        /// </summary>
+        public Line(Logger.Logger logger, Trace trace, string title, LineOptions lineOptions, int instance, bool p6, string p7, bool p8, string p9, string[] p10, bool p11, string p12, string[] p13, bool p14, string p15, bool p16, string p17, bool p18, string p19, string[] columnTitles, int[] columnWidths, bool p22, bool p23, bool p24, bool p25, string p26, bool p27, bool p28, bool p29, ScriptEngine scriptEngine)
+            : base(logger, trace, title, instance, lineOptions)
+        {
+            this.columnTitles = columnTitles;
+            ScriptEngine = scriptEngine;
+            Initialize(lineOptions, columnWidths);
+        }
+
+        private void Initialize(LineOptions lineOptions, int[] columnWidths)
+        {
+            LineOptions = lineOptions;
             InitializeComponent();
             for (int i = 0; i < columnTitles.Length; i++)
             {
                 logListView.Columns.Add(columnTitles[i], columnWidths[i]);
             }
+            if (lineOptions.AutoOpen && IsActive())
+            {
+                try
+                {
+                    OpenPort(false);
+                }
+                catch (Exception e)
+                {
+                    AddLogLine(e.Message);
+                    Logger.Log(GetType().ToString(), LogLevel.Error, e);
+                }
+            }
             EnableButtons();
-        }
-
-        /// <summary>
-        /// Creates a line that works with the script engine.
-        /// </summary>
-        public Line(Logger.Logger logger, Trace trace, string title, LineOptions lineOptions, int instance, bool p6, string p7, bool p8, string p9, string[] p10, bool p11, string p12, string[] p13, bool p14, string p15, bool p16, string p17, bool p18, string p19, string[] columnTitles, int[] columnWidths, bool p22, bool p23, bool p24, bool p25, string p26, bool p27, bool p28, bool p29, ScriptEngine scriptEngine)
-            : this(logger, trace, title, lineOptions, instance, p6, p7, p8, p9, p10, p11, p12, p13, p14, p15, p16, p17, p18, p19, columnTitles, columnWidths, p22, p23, p24, p25, p26, p27, p28, p29)
-        {
-            ScriptEngine = scriptEngine;
         }
         #endregion
 
