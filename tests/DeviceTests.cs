@@ -108,5 +108,21 @@ namespace PowerSupply.Tests
                 Assert.Throws<Exception>(() => app.MainForm.PowerSupply.SetPower(1, -1, false));
             }
         }
+
+        [Fact]
+        public void OpenInTheCommunicationWindowReachesTheDevice()
+        {
+            int port = SimulatedInstrument.NextPort();
+            using (SimulatedInstrument.OnComPort("Toellner8952", port))
+            using (App app = new App(Setup("Toellner 8952 via RS232", port)))
+            {
+                Ui.Press(app.MainForm.Communication, "openButton");
+                Assert.True(app.MainForm.Communication.IsOpen());
+                Assert.Equal("TOELLNER,TOE8952-60,0,1.00", app.MainForm.Communication.LogLines[1].SubItems[2].Text);
+                Assert.Equal(60, app.MainForm.PowerSupply.VoltageMaximum);
+                Ui.Press(app.MainForm.Communication, "closeButton");
+                Assert.False(app.MainForm.Communication.IsOpen());
+            }
+        }
     }
 }

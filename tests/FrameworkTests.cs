@@ -116,5 +116,24 @@ namespace PowerSupply.Tests
                 Assert.Contains("<h1>PowerSupply</h1>", File.ReadAllText(Path.Combine(app.DataPath, "help.html")));
             }
         }
+
+        [Fact]
+        public void UserScreenControlFiresItsVirtualInterfaceEvent()
+        {
+            using (App app = new App())
+            {
+                app.MainForm.Options.ScriptEngineOptions.NumberUserScreens = 1;
+                app.MainForm.LoadSetup(app.MainForm.SaveSetup());
+                app.MainForm.UserScreen[0].Content = "LORREVEXTextBox;volts;10;10;100;25;2.5;;Settings.Voltage;1\nLORREVEXButton;on;10;40;100;25;On;Settings.PowerOn;;0";
+
+                Ui.Menu(app.MainForm, "Visualization", "UserScreen 0").PerformClick();
+                Ui.Find<System.Windows.Forms.TextBox>(app.MainForm.UserScreen[0], "volts").Text = "4";
+                Ui.Find<System.Windows.Forms.Button>(app.MainForm.UserScreen[0], "on").PerformClick();
+
+                Assert.Equal(4.0, app.MainForm.Chart[0].AimVoltage());
+                app.MainForm.LoadSetup(app.MainForm.SaveSetup());
+                Assert.Equal("4", Ui.Find<System.Windows.Forms.TextBox>(app.MainForm.UserScreen[0], "volts").Text);
+            }
+        }
     }
 }

@@ -126,5 +126,26 @@ namespace PowerSupply.Tests
                 Environment.ExitCode = 0;
             }
         }
+
+        [Fact]
+        public void VirtualInterfaceWindowSetsAndReadsByName()
+        {
+            using (App app = new App())
+            {
+                Ui.Menu(app.MainForm, "Windows", "Virtual interface").PerformClick();
+                VirtualInterface window = app.MainForm.VirtualInterface;
+                ListBox names = Ui.Find<ListBox>(window, "namesListBox");
+                names.SelectedItem = "Settings.Voltage";
+                Ui.Find<TextBox>(window, "valueTextBox").Text = "3";
+                Ui.Press(window, "setValueButton");
+                Ui.Find<TextBox>(window, "valueTextBox").Text = string.Empty;
+                Ui.Press(window, "getValueButton");
+
+                Assert.Equal(3.0, double.Parse(Ui.Find<TextBox>(window, "valueTextBox").Text));
+                names.SelectedItem = "Settings.PowerOn";
+                Ui.Press(window, "setValueButton");
+                Assert.StartsWith("Unknown virtual interface name", Ui.Find<Label>(window, "resultLabel").Text);
+            }
+        }
     }
 }

@@ -17,6 +17,7 @@ namespace LORREVEX.Framework.Forms
     {
         private readonly UserScreenOptions userScreenOptions;
         private readonly MainForm mainForm;
+        private bool building;
 
         public UserScreen(Logger.Logger logger, Trace trace, string title, UserScreenOptions userScreenOptions, int index, MainForm mainForm)
             : base(logger, trace, title, index, userScreenOptions)
@@ -68,14 +69,9 @@ namespace LORREVEX.Framework.Forms
             }
         }
 
-        public override void Deinitialize()
-        {
-            StorePersistentValues();
-            base.Deinitialize();
-        }
-
         private void BuildControls()
         {
+            building = true;
             Controls.Clear();
             foreach (string line in userScreenOptions.Content.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
             {
@@ -106,11 +102,17 @@ namespace LORREVEX.Framework.Forms
                 }
                 Controls.Add(control);
             }
+            building = false;
         }
 
         private void ControlEvent(object sender, EventArgs e)
         {
             IMCDControlsVirtualInterfaceSupport control = (IMCDControlsVirtualInterfaceSupport)sender;
+            if (building)
+            {
+                return;
+            }
+            StorePersistentValues();
             try
             {
                 if (!string.IsNullOrEmpty(control.SetValue))
