@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using LORREVEX.Framework.Controls;
 using LORREVEX.Framework.Forms;
 using LORREVEX.Framework.IPStepAnalyze;
@@ -133,6 +134,26 @@ namespace PowerSupply.Tests
                 Assert.Equal(4.0, app.MainForm.Chart[0].AimVoltage());
                 app.MainForm.LoadSetup(app.MainForm.SaveSetup());
                 Assert.Equal("4", Ui.Find<System.Windows.Forms.TextBox>(app.MainForm.UserScreen[0], "volts").Text);
+            }
+        }
+
+        [Fact]
+        public void DesignerAddsAControlToItsUserScreen()
+        {
+            using (App app = new App())
+            {
+                app.MainForm.Options.ScriptEngineOptions.NumberUserScreens = 1;
+                app.MainForm.Options.ScriptEngineOptions.ShowDesignerMenus = true;
+                app.MainForm.LoadSetup(app.MainForm.SaveSetup());
+
+                Ui.Menu(app.MainForm, "Visualization", "Designer", "UserScreen 0").PerformClick();
+                Designer designer = System.Windows.Forms.Application.OpenForms.OfType<Designer>().Single();
+                Ui.Find<System.Windows.Forms.ListBox>(designer, "typesListBox").SelectedItem = "LORREVEXCheckBox";
+                Ui.Find<System.Windows.Forms.Button>(designer, "addButton").PerformClick();
+                Ui.Find<System.Windows.Forms.Button>(designer, "applyButton").PerformClick();
+
+                Assert.IsType<LORREVEXCheckBox>(app.MainForm.UserScreen[0].Controls[0]);
+                designer.Deinitialize();
             }
         }
     }
