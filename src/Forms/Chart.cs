@@ -15,6 +15,8 @@ namespace LORREVEX.Forms
     /// </summary>
     public class Chart : Card
     {
+        private static readonly Pen AimVoltagePen = new Pen(Color.LightBlue, 2);
+        private static readonly Pen MaximumCurrentPen = new Pen(Color.Pink, 2);
         private readonly ChartOptions chartOptions;
 
         public Chart(Logger logger, Trace trace, ChartOptions chartOptions, string title)
@@ -68,8 +70,8 @@ namespace LORREVEX.Forms
             graphics.DrawString(voltageMaximum.ToString("0.###") + " V", Font, Brushes.Blue, 2, area.Top);
             graphics.DrawString(currentMaximum.ToString("0.###") + " A", Font, Brushes.Red, area.Right + 2, area.Top);
             graphics.DrawString(-chartOptions.Interval + " s", Font, Brushes.Black, area.Left, area.Bottom + 2);
-            Draw(graphics, area, start, end, voltageMaximum, chartOptions.AimVoltageDataPoints, new Pen(Color.LightBlue, 2));
-            Draw(graphics, area, start, end, currentMaximum, chartOptions.MaximumCurrentDataPoints, new Pen(Color.Pink, 2));
+            Draw(graphics, area, start, end, voltageMaximum, chartOptions.AimVoltageDataPoints, AimVoltagePen);
+            Draw(graphics, area, start, end, currentMaximum, chartOptions.MaximumCurrentDataPoints, MaximumCurrentPen);
             Draw(graphics, area, start, end, voltageMaximum, chartOptions.VoltageDataPoints, Pens.Blue);
             Draw(graphics, area, start, end, currentMaximum, chartOptions.CurrentDataPoints, Pens.Red);
         }
