@@ -211,6 +211,7 @@ namespace LORREVEX.Framework.Forms
             if (IsInitialized)
             {
                 DeinitializeForms();
+                WaitForReleasedWindows();
             }
             Options = options;
             RemotingInterface.MainForm = this;
@@ -279,6 +280,7 @@ namespace LORREVEX.Framework.Forms
             {
                 string setup = SaveSetup();
                 DeinitializeForms();
+                WaitForReleasedWindows();
                 try
                 {
                     Directory.CreateDirectory(Program.DataPath);
@@ -290,6 +292,16 @@ namespace LORREVEX.Framework.Forms
                 }
             }
             base.OnFormClosed(e);
+        }
+
+        /// <summary>
+        /// Lets the finalizers of the windows just released (DeinitializeForms collects them)
+        /// run now: under Mono, GDI+ fonts finalized on the finalizer thread while this thread
+        /// draws can corrupt libgdiplus.
+        /// </summary>
+        private static void WaitForReleasedWindows()
+        {
+            GC.WaitForPendingFinalizers();
         }
 
         private void OptionsToolStripMenuItemClick(object sender, EventArgs e)
