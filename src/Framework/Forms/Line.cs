@@ -326,18 +326,12 @@ namespace LORREVEX.Framework.Forms
             }
             EnableButtons();
         }
-
-        private void ClearButtonClick(object sender, EventArgs e)
-        {
-            logListView.Items.Clear();
-        }
         #endregion
 
         #region designer
         protected TextBox infoTextBox;
         private Button openButton;
         private Button closeButton;
-        private Button clearButton;
         private Panel topPanel;
         private ListView logListView;
 
@@ -346,7 +340,6 @@ namespace LORREVEX.Framework.Forms
             topPanel = new Panel();
             openButton = new Button();
             closeButton = new Button();
-            clearButton = new Button();
             infoTextBox = new TextBox();
             logListView = new ListView();
             topPanel.SuspendLayout();
@@ -355,7 +348,6 @@ namespace LORREVEX.Framework.Forms
             // topPanel
             // 
             topPanel.Controls.Add(infoTextBox);
-            topPanel.Controls.Add(clearButton);
             topPanel.Controls.Add(closeButton);
             topPanel.Controls.Add(openButton);
             topPanel.Dock = DockStyle.Top;
@@ -378,17 +370,9 @@ namespace LORREVEX.Framework.Forms
             closeButton.Text = "Close";
             closeButton.Click += CloseButtonClick;
             // 
-            // clearButton
-            // 
-            clearButton.Location = new Point(162, 4);
-            clearButton.Name = "clearButton";
-            clearButton.Size = new Size(75, 23);
-            clearButton.Text = "Clear";
-            clearButton.Click += ClearButtonClick;
-            // 
             // infoTextBox
             // 
-            infoTextBox.Location = new Point(241, 5);
+            infoTextBox.Location = new Point(162, 5);
             infoTextBox.Name = "infoTextBox";
             infoTextBox.ReadOnly = true;
             infoTextBox.Size = new Size(150, 20);

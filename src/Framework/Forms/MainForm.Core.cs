@@ -8,7 +8,6 @@ using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Text;
 using System.Windows.Forms;
-using LORREVEX.Framework.Logger;
 using LORREVEX.Framework.Options;
 using LORREVEX.Framework.WinFormsUI.Docking;
 
@@ -420,29 +419,11 @@ namespace LORREVEX.Framework.Forms
         private void ShowInfo(string text)
         {
             pleaseWaitLabel.Text = text;
-            statusLabel.Text = text;
         }
 
         private void ClearInfo()
         {
-            statusLabel.Text = string.Empty;
-        }
-
-        /// <summary>
-        /// Shows warnings and errors in the status bar.
-        /// </summary>
-        private void OnLog(object sender, LogEventArgs e)
-        {
-            if (e.Level < LogLevel.Warning || IsDisposed)
-            {
-                return;
-            }
-            if (InvokeRequired)
-            {
-                BeginInvoke(new LogEventHandler(OnLog), sender, e);
-                return;
-            }
-            statusLabel.Text = e.Level + ": " + e.Message;
+            pleaseWaitLabel.Text = string.Empty;
         }
 
         /// <summary>

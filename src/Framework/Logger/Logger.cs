@@ -84,7 +84,7 @@ namespace LORREVEX.Framework.Logger
             }
             LogEventArgs line = new LogEventArgs(DateTime.Now, level, source, message);
             LogMonitor.Add(line);
-            if (options.WriteFile && !string.IsNullOrEmpty(LogPath) && !string.IsNullOrEmpty(FileName))
+            if (!string.IsNullOrEmpty(LogPath) && !string.IsNullOrEmpty(FileName))
             {
                 lock (fileLock)
                 {

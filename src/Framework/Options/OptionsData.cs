@@ -173,7 +173,7 @@ namespace LORREVEX.Framework.Options
     }
 
     /// <summary>
-    /// Options of the logger: the lowest level logged and whether the log file is written.
+    /// Options of the logger: the lowest level logged.
     /// </summary>
     [Serializable]
     public class LoggerOptions
@@ -181,11 +181,8 @@ namespace LORREVEX.Framework.Options
         public LoggerOptions()
         {
             LogLevel = LogLevel.Info;
-            WriteFile = true;
         }
 
         public LogLevel LogLevel { get; set; }
-
-        public bool WriteFile { get; set; }
     }
 }

@@ -121,13 +121,12 @@ namespace LORREVEX.Framework.Options
 
     #region Logger
     /// <summary>
-    /// Page "Logger": the lowest level logged and whether the log file is written.
+    /// Page "Logger": the lowest level logged.
     /// </summary>
     public class LoggerOptionsControl : OptionsControl
     {
         private Label logLevelLabel;
         private LORREVEXComboBox logLevelComboBox;
-        private LORREVEXCheckBox writeFileCheckBox;
 
         /// <summary>Builds the page.</summary>
         public LoggerOptionsControl()
@@ -139,7 +138,6 @@ namespace LORREVEX.Framework.Options
         {
             logLevelLabel = new Label();
             logLevelComboBox = new LORREVEXComboBox();
-            writeFileCheckBox = new LORREVEXCheckBox();
             SuspendLayout();
             logLevelLabel.AutoSize = true;
             logLevelLabel.Location = new Point(12, 15);
@@ -151,15 +149,8 @@ namespace LORREVEX.Framework.Options
             logLevelComboBox.Size = new Size(150, 21);
             logLevelComboBox.TabIndex = 1;
             logLevelComboBox.Tag = "SelectedItem:LoggerOptions.LogLevel";
-            writeFileCheckBox.AutoSize = true;
-            writeFileCheckBox.Location = new Point(130, 42);
-            writeFileCheckBox.Name = "writeFileCheckBox";
-            writeFileCheckBox.TabIndex = 2;
-            writeFileCheckBox.Tag = "Checked:LoggerOptions.WriteFile";
-            writeFileCheckBox.Text = "Write log file";
             Controls.Add(logLevelLabel);
             Controls.Add(logLevelComboBox);
-            Controls.Add(writeFileCheckBox);
             Name = "LoggerOptionsControl";
             Title = "Logger";
             ResumeLayout(false);
