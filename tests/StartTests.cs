@@ -1,4 +1,6 @@
+using System.Windows.Forms;
 using LORREVEX.Framework.Forms;
+using LORREVEX.Framework.Options;
 using LORREVEX.Framework.WinFormsUI.Docking;
 using Xunit;
 
@@ -20,6 +22,17 @@ namespace PowerSupply.Tests
                     Assert.True(form.DockPanel.IsShown(window));
                 }
                 Assert.Equal(typeof(Line), form.Communication.GetType());
+            }
+        }
+
+        [Fact]
+        public void StatusBarShowsAnErrorButNotItsTrace()
+        {
+            using (App app = new App())
+            {
+                app.MainForm.Logger.Log("Line", LogLevel.Error, "Communication closed");
+                app.MainForm.Logger.Log("Line", LogLevel.ErrorTrace, "at Line.Write()");
+                Assert.Equal("Error: Communication closed", Ui.Find<StatusStrip>(app.MainForm, "statusStrip").Items[0].Text);
             }
         }
     }

@@ -8,6 +8,7 @@ using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Text;
 using System.Windows.Forms;
+using LORREVEX.Framework.Logger;
 using LORREVEX.Framework.Options;
 using LORREVEX.Framework.WinFormsUI.Docking;
 
@@ -424,6 +425,23 @@ namespace LORREVEX.Framework.Forms
         private void ClearInfo()
         {
             pleaseWaitLabel.Text = string.Empty;
+        }
+
+        /// <summary>
+        /// Shows warnings and errors in the status bar, without their trace lines.
+        /// </summary>
+        private void OnLog(object sender, LogEventArgs e)
+        {
+            if (e.Level < LogLevel.Warning || e.Level == LogLevel.ErrorTrace || IsDisposed)
+            {
+                return;
+            }
+            if (InvokeRequired)
+            {
+                BeginInvoke(new LogEventHandler(OnLog), sender, e);
+                return;
+            }
+            statusLabel.Text = e.Level + ": " + e.Message;
         }
 
         /// <summary>

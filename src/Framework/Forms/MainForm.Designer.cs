@@ -35,6 +35,8 @@ namespace LORREVEX.Framework.Forms
         private ToolStripMenuItem generalHelpToolStripMenuItem;
         private ContextMenuStrip dockPanelContextMenuStrip;
         private ToolStripMenuItem showMainMenuToolStripMenuItem;
+        private StatusStrip statusStrip;
+        private ToolStripStatusLabel statusLabel;
         private Panel pleaseWaitPanel;
         private Label pleaseWaitLabel;
         private DockPanel dockPanel;
@@ -80,10 +82,13 @@ namespace LORREVEX.Framework.Forms
             generalHelpToolStripMenuItem = new ToolStripMenuItem();
             dockPanelContextMenuStrip = new ContextMenuStrip(components);
             showMainMenuToolStripMenuItem = new ToolStripMenuItem();
+            statusStrip = new StatusStrip();
+            statusLabel = new ToolStripStatusLabel();
             pleaseWaitPanel = new Panel();
             pleaseWaitLabel = new Label();
             dockPanel = new DockPanel();
             mainMenuStrip.SuspendLayout();
+            statusStrip.SuspendLayout();
             SuspendLayout();
             // 
             // mainMenuStrip
@@ -244,6 +249,16 @@ namespace LORREVEX.Framework.Forms
             showMainMenuToolStripMenuItem.Text = "Show main menu";
             showMainMenuToolStripMenuItem.Click += ShowMainMenuToolStripMenuItemClick;
             // 
+            // statusStrip
+            // 
+            statusStrip.Items.AddRange(new ToolStripItem[] {
+            statusLabel});
+            statusStrip.Name = "statusStrip";
+            // 
+            // statusLabel
+            // 
+            statusLabel.Name = "statusLabel";
+            // 
             // pleaseWaitPanel
             // 
             pleaseWaitPanel.Controls.Add(pleaseWaitLabel);
@@ -271,11 +286,14 @@ namespace LORREVEX.Framework.Forms
             ClientSize = new System.Drawing.Size(1024, 768);
             Controls.Add(dockPanel);
             Controls.Add(pleaseWaitPanel);
+            Controls.Add(statusStrip);
             Controls.Add(mainMenuStrip);
             MainMenuStrip = mainMenuStrip;
             Name = "MainForm";
             mainMenuStrip.ResumeLayout(false);
             mainMenuStrip.PerformLayout();
+            statusStrip.ResumeLayout(false);
+            statusStrip.PerformLayout();
             ResumeLayout(false);
             PerformLayout();
         }

@@ -733,6 +733,7 @@ namespace LORREVEX.Framework.Forms
             Logger = new Framework.Logger.Logger(Options.LoggerOptions, monitorName);
             Logger.LogPath = Program.DataPath;
             Logger.FileName = assemblyTitle;
+            Logger.LogEvent += OnLog;
             Logger.Log(Name, Framework.Options.LogLevel.Info, Text + " started");
 
             AddDockForm(Logger.LogMonitor, loggerToolStripMenuItem);
