@@ -94,17 +94,20 @@ namespace PowerSupply.Tests
         }
 
         [Fact]
-        public void ToolThatCannotBeCreatedIsDisabledAndTheReasonLogged()
+        public void ToolThatCannotBeCreatedIsDisabledAndTheReasonLoggedAndAnInactiveOneDoesNothing()
         {
             using (App app = new App())
             {
-                app.MainForm.Options.ToolsOptions.Count = 1;
-                app.MainForm.Options.ToolsOptions.ToolOptions = new[] { new ToolOptions { Active = true, Tool = "Scope" } };
+                app.MainForm.Options.ToolsOptions.Count = 2;
+                app.MainForm.Options.ToolsOptions.ToolOptions = new[] { new ToolOptions { Active = true, Tool = "Scope" }, new ToolOptions { Active = false, Tool = "Scope" } };
                 app.MainForm.LoadSetup(app.MainForm.SaveSetup());
 
                 System.Windows.Forms.ToolStripMenuItem item = Ui.Menu(app.MainForm, "Tools", "Tool 1");
                 Assert.False(item.Enabled);
                 Assert.Contains("Can't create toolmonitor: Tool 1", app.Log);
+                System.Windows.Forms.ToolStripMenuItem inactive = Ui.Menu(app.MainForm, "Tools", "Tool 2");
+                Assert.False(inactive.Enabled);
+                ((Tool)inactive.Tag).Show();
             }
         }
 

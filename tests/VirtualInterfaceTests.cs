@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using LORREVEX.Framework.Forms;
@@ -83,6 +87,33 @@ namespace PowerSupply.Tests
                 }
 
                 Assert.Equal(4.5, call.Result);
+            }
+        }
+
+        [Fact]
+        public void TcpChannelServesClientsOnThisMachineOnly()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            using (App app = new App())
+            {
+                app.MainForm.Options.GeneralOptions.Remoting = true;
+                app.MainForm.Options.GeneralOptions.RemotingChannel = port + ":PowerSupplyTest" + Guid.NewGuid().ToString("N");
+                app.MainForm.LoadSetup(app.MainForm.SaveSetup());
+
+                IPEndPoint[] listeners = IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners().Where(listener => listener.Port == port).ToArray();
+                Assert.NotEmpty(listeners);
+                Assert.All(listeners, listener => Assert.True(IPAddress.IsLoopback(listener.Address)));
+                RemotingInterface remote = (RemotingInterface)Activator.GetObject(typeof(RemotingInterface), "tcp://localhost:" + port + "/RemotingInterface");
+                Task<double> call = Task.Run(() => remote.GetValue("Settings.Voltage"));
+                while (!call.IsCompleted)
+                {
+                    Application.DoEvents();
+                }
+
+                Assert.Equal(0.0, call.Result);
             }
         }
 

@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.Reflection;
@@ -58,7 +60,7 @@ namespace LORREVEX.Framework.Forms
                         int port = Convert.ToInt32(channelName.Substring(0, sp));
                         channelName = channelName.Substring(sp + 1);
                         
-                        tcpChannel = new TcpChannel(port);
+                        tcpChannel = new TcpChannel(new Hashtable { { "port", port }, { "bindTo", IPAddress.Loopback.ToString() } }, null, null);
                         ChannelServices.RegisterChannel(tcpChannel, false);
                     }
                     catch (Exception e)
@@ -118,9 +120,10 @@ namespace LORREVEX.Framework.Forms
                         AddDockForm(ReportView[index], reportToolStripMenuItem.DropDownItems.Add("Report view " + index.ToString()));
                     }
                 }
-                catch
+                catch (Exception e)
                 {
                     reportToolStripMenuItem.Enabled = false;
+                    Logger.Log(GetType().ToString(), LogLevel.Error, e);
                 }
             }
         }
