@@ -71,6 +71,45 @@ namespace PowerSupply.Tests
             }
         }
 
+        [Theory]
+        [InlineData("Agilent E3632A via NI488", "AgilentE3632A", "GPIB", 20)]
+        [InlineData("Agilent E3640A via RS232", "AgilentE3640A", "RS232", 10)]
+        public void HighRangeIsSetAgainAfterResetAndARoundedVoltageIsAccepted(string deviceType, string model, string line, double high)
+        {
+            int port = SimulatedInstrument.NextPort();
+            using (Start(model, line, port))
+            using (App app = new App(Setup(deviceType, port)))
+            {
+                Ui.Menu(app.MainForm, "Power supply", "Open").PerformClick();
+                app.MainForm.PowerSupply.SetPower(high, -1, false);
+                Ui.Menu(app.MainForm, "Power supply", "Reset").PerformClick();
+                app.MainForm.PowerSupply.SetPower(high, -1, false);
+                app.MainForm.PowerSupply.SetPower(5.0004, -1, false);
+                Assert.DoesNotContain("\tError\t", app.Log);
+            }
+        }
+
+        [Fact]
+        public void ParallelLambdaUnitsAreSetToTheirRatingAndAllSwitchedOff()
+        {
+            int port = SimulatedInstrument.NextPort();
+            PowerSupplyOptionsData options = (PowerSupplyOptionsData)LORREVEX.Framework.Options.OptionsBase.LoadFromString(Setup("Lambda via RS232", port), typeof(PowerSupplyOptionsData));
+            options.SettingsOptions.NumberParallelDevices = 2;
+            using (SimulatedInstrument.OnComPort("Lambda", port, 2))
+            using (App app = new App(options.SaveToString()))
+            {
+                Ui.Menu(app.MainForm, "Power supply", "Open").PerformClick();
+                var settings = app.MainForm.Settings[0];
+                Ui.Find<AnalogOutputControl>(settings, "voltageAnalogOutputControl").Value = 5;
+                Ui.Press(settings, "powerOnButton");
+                app.MainForm.Measurement[0].Measure(false);
+                Ui.Press(settings, "powerOffButton");
+                app.MainForm.Measurement[0].Measure(false);
+                Assert.Equal(0.0, app.MainForm.Chart[0].Options().VoltageDataPoints.Last().Value, 3);
+                Assert.DoesNotContain("\tError\t", app.Log);
+            }
+        }
+
         [Fact]
         public void WrongEchoIsLogged()
         {

@@ -19,7 +19,7 @@ namespace LORREVEX.Forms
         private readonly bool isRS232;
         /// <summary>
         /// Starts at 2, which matches neither range code, so the first voltage setting always sends
-        /// a range command. After that, 1 means HIGH and 0 means LOW, and the command is resent
+        /// a range command; a reset sets it back to 2. After that, 1 means HIGH and 0 means LOW, and the command is resent
         /// only when the range changes.
         /// </summary>
         private int ActualVoltageRange = 2;
@@ -81,7 +81,7 @@ namespace LORREVEX.Forms
             {
                 throw new Exception(string.Format("Invalid response: {0}", response));
             }
-            else if(Math.Abs(value - convertedResponse) > 0.0001)
+            else if(Math.Abs(double.Parse(s, CultureInfo.InvariantCulture) - convertedResponse) > 0.0001)
             {
                 throw new Exception(string.Format("Set voltage error (aim: {0}, value: {1})", value, convertedResponse));
             }
@@ -235,6 +235,7 @@ namespace LORREVEX.Forms
             }
 
             Communication.PortWrite(TraceLevel.Normal, string.Empty, "*RST", "Reset");
+            ActualVoltageRange = 2;
             
             // One second after *RST before the completion check; over RS-232, ReceiveOPC adds
             // another 250 ms.

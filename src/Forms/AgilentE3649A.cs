@@ -76,7 +76,7 @@ namespace LORREVEX.Forms
             // The length check runs after the parse, so a short reply that is not numeric fails as
             // "Parse Error" first.
             if (returnValue.Length < 5) throw new Exception(String.Format("Invalid response: {0}", returnValue));
-            if (Math.Abs(value - newValue) > 0.0001) throw new Exception(String.Format("Set voltage error (aim: {0}, value: {1})", value, newValue));
+            if (Math.Abs(Double.Parse(newvoltage, System.Globalization.CultureInfo.InvariantCulture) - newValue) > 0.0001) throw new Exception(String.Format("Set voltage error (aim: {0}, value: {1})", value, newValue));
         }
 
         protected override void OnSetCurrent(double value, int channel, bool powerOn)

@@ -28,7 +28,7 @@ namespace LORREVEX.Forms
         public double[] currentRate;
         /// <summary>
         /// Rated values are kept as the strings the device reported, because setBaseSettings sends
-        /// them back and compares the readback as text.
+        /// them back and compares the readback with them.
         /// </summary>
         public string[] maxCurrent;
         public string[] maxVoltage;
@@ -115,8 +115,8 @@ namespace LORREVEX.Forms
         }
 
         /// <summary>
-        /// Switching on sends "GOUT 1" and reads no reply. Switching off sends "OUT 0" and requires
-        /// "OK". The final delay applies to both branches.
+        /// Switching on sends "GOUT 1" and reads no reply. Switching off addresses each unit and
+        /// sends "OUT 0", and each must answer "OK". The final delay applies to both branches.
         /// </summary>
         protected override void OnEnable(bool value, int channel)
         {
@@ -127,12 +127,22 @@ namespace LORREVEX.Forms
             }
             else
             {
-                this.Communication.PortWrite(TraceLevel.Normal, string.Empty, "OUT 0", "Power off", 0, string.Empty);
-                Thread.Sleep(ReadDelay);
-                string response = this.Communication.PortRead(TraceLevel.Normal, string.Empty, "Read Power Off respons", 0, 0, string.Empty, true, string.Empty);
-                if (response != "OK")
+                for (int i = 0; i < numberParallelDevices; i++)
                 {
-                    throw new Exception(String.Format("Set Power error (aim: {0}, value: {1})", "OK", response));
+                    this.Communication.PortWrite(TraceLevel.Normal, string.Empty, "ADR " + i.ToString(), "Power off at Adress " + i.ToString(), 0, string.Empty);
+                    Thread.Sleep(ReadDelay);
+                    string response = this.Communication.PortRead(TraceLevel.Normal, string.Empty, "Read Adress response", 0, 0, string.Empty, true, string.Empty);
+                    if (response != "OK")
+                    {
+                        throw new Exception(String.Format("Read Adress response error (aim: {0}, value: {1})", "OK", response));
+                    }
+                    this.Communication.PortWrite(TraceLevel.Normal, string.Empty, "OUT 0", "Power off", 0, string.Empty);
+                    Thread.Sleep(ReadDelay);
+                    response = this.Communication.PortRead(TraceLevel.Normal, string.Empty, "Read Power Off respons", 0, 0, string.Empty, true, string.Empty);
+                    if (response != "OK")
+                    {
+                        throw new Exception(String.Format("Set Power error (aim: {0}, value: {1})", "OK", response));
+                    }
                 }
             }
             Thread.Sleep(ReadDelay);
@@ -327,8 +337,9 @@ namespace LORREVEX.Forms
                 this.Communication.PortWrite(TraceLevel.Normal, string.Empty, "PV?", "Read voltage at Adress 0", 0, string.Empty);
                 Thread.Sleep(ReadDelay);
                 response = this.Communication.PortRead(TraceLevel.Normal, string.Empty, "Read Voltage response", 0, 0, string.Empty, true, string.Empty);
-                // The readback must equal the text taken from the IDN? reply exactly.
-                if (response != this.maxVoltage[i])
+                // The readback is compared as a number, as the unit pads the rating from the IDN?
+                // reply with decimals.
+                if (Double.Parse(response, NumberStyles.Any, CultureInfo.InvariantCulture) != Double.Parse(this.maxVoltage[i], NumberStyles.Any, CultureInfo.InvariantCulture))
                 {
                     throw new Exception(String.Format("Set voltage error (aim: {0}, value: {1})", this.maxVoltage[i], response));
                 }
@@ -343,7 +354,7 @@ namespace LORREVEX.Forms
                 this.Communication.PortWrite(TraceLevel.Normal, string.Empty, "PC?", "Read current settings at Adress " + i.ToString(), 0, string.Empty);
                 Thread.Sleep(ReadDelay);
                 response = this.Communication.PortRead(TraceLevel.Normal, string.Empty, "Read Current response", 0, 0, string.Empty, true, string.Empty);
-                if (response != this.maxCurrent[i])
+                if (Double.Parse(response, NumberStyles.Any, CultureInfo.InvariantCulture) != Double.Parse(this.maxCurrent[i], NumberStyles.Any, CultureInfo.InvariantCulture))
                 {
                     throw new Exception(String.Format("Set current error (aim: {0}, value: {1})", this.maxCurrent[i], response));
                 }

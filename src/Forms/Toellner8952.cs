@@ -72,11 +72,11 @@ namespace LORREVEX.Forms
         }
 
         /// <summary>
-        /// No output selection is sent here, so on/off acts on whichever output the last INST
-        /// command selected.
+        /// Selects the output first, like the other settings, so on/off acts on this channel.
         /// </summary>
         protected override void OnEnable(bool value, int channel)
         {
+            Communication.PortWrite(TraceLevel.Normal, String.Empty, "INST OUT" + (channel + 1), "Select Supply " + (channel + 1));
             if (value)
             {
                 Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":OUTP 1" + ";" + "*OPC?", "Power on");

@@ -55,7 +55,7 @@ namespace LORREVEX.Forms
             }
             newValue = Math.Round(newValue, 5);
             if (returnValue.Length < 5) throw new Exception(String.Format("Invalid response: {0}", returnValue));
-            if (Math.Abs(value - newValue) > 0.0001) throw new Exception(String.Format("Set voltage error (aim: {0}, value: {1})", value, newValue));
+            if (Math.Abs(Double.Parse(newvoltage, System.Globalization.CultureInfo.InvariantCulture) - newValue) > 0.0001) throw new Exception(String.Format("Set voltage error (aim: {0}, value: {1})", value, newValue));
         }
 
         protected override void OnSetCurrent(double value, int channel, bool powerOn)
@@ -80,7 +80,7 @@ namespace LORREVEX.Forms
             }
             newValue = Math.Round(newValue, 6);
             if (returnValue.Length < 6) throw new Exception(String.Format("Invalid response: {0}", returnValue));
-            if (Math.Abs(value - newValue) > 0.0001) throw new Exception(String.Format("Set maximum current error (aim: {0}, value: {1})", newcurrent, returnValue));
+            if (Math.Abs(Double.Parse(newcurrent, System.Globalization.CultureInfo.InvariantCulture) - newValue) > 0.0001) throw new Exception(String.Format("Set maximum current error (aim: {0}, value: {1})", newcurrent, returnValue));
         }
 
         protected override void OnEnable(bool value, int channel)

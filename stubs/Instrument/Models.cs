@@ -22,10 +22,10 @@ namespace Instrument
                 case "TOELLNER887X": supply = Toellner887x(); break;
                 case "TOELLNER8952": supply = Toellner8952(); break;
                 case "GOSSENSSP": supply = GossenSsp(); break;
-                case "AGILENTE3632A": supply = Agilent("E3632A", 1, 30, 7); break;
-                case "AGILENTE3634A": supply = Agilent("E3634A", 1, 50, 7); break;
-                case "AGILENTE3640A": supply = Agilent("E3640A", 1, 20, 3); break;
-                case "AGILENTE3649A": supply = Agilent("E3649A", 2, 50, 7); break;
+                case "AGILENTE3632A": supply = Agilent("E3632A", 1, 30, 7, 15); break;
+                case "AGILENTE3634A": supply = Agilent("E3634A", 1, 50, 7, 50); break;
+                case "AGILENTE3640A": supply = Agilent("E3640A", 1, 20, 3, 8); break;
+                case "AGILENTE3649A": supply = Agilent("E3649A", 2, 50, 7, 35); break;
                 case "AGILENTN6700B": supply = AgilentN6700B(); break;
                 case "VELLEMANPS3005D": supply = new VellemanPS3005D(); break;
                 case "LAMBDA": supply = new Lambda(units); break;
@@ -97,12 +97,14 @@ namespace Instrument
 
         /// <summary>
         /// Agilent E36xx, RS-232 (\n) or GPIB. Numbers are answered as "+5.00000000E+00"; the
-        /// voltage range (HIGH/LOW) is kept; two-output models select with INST:NSEL.
+        /// voltage range (HIGH/LOW) is kept, and LOW, the range after *RST, refuses a voltage above
+        /// lowMaximum; two-output models select with INST:NSEL.
         /// </summary>
-        private static Supply Agilent(string model, int channels, double maxVoltage, double maxCurrent)
+        private static Supply Agilent(string model, int channels, double maxVoltage, double maxCurrent, double lowMaximum)
         {
             ScpiSupply supply = new ScpiSupply("Agilent Technologies," + model + ",0,1.0-1.0-1.0", channels, maxVoltage, maxCurrent, "\n");
             AddAgilent(supply);
+            supply.Add("VOLT", null, (c, a) => c.Voltage = Supply.Number(a, c.Range == "LOW" ? lowMaximum : c.MaxVoltage));
             supply.Add("VOLT:RANG", c => c.Range, (c, a) => c.Range = Supply.Choice(a, "HIGH", "LOW"));
             supply.Add("SYST:REM", null, (c, a) => { });
             if (channels > 1) supply.Add("INST:NSEL", c => c.Number.ToString(), (c, a) => supply.Select(int.TryParse(a, out int n) ? n : 0));
@@ -247,10 +249,10 @@ namespace Instrument
                     case "IDN?": return Identity;
                     case "CLS": case "AST": return "OK";
                     case "RST": channel.Reset(); return "OK";
-                    case "PV": channel.Voltage = Lambda.Number(argument, RatedVoltage, "E01"); channel.VoltageText = argument; return "OK";
-                    case "PC": channel.Current = Lambda.Number(argument, RatedCurrent, "C03"); channel.CurrentText = argument; return "OK";
-                    case "PV?": return channel.VoltageText;
-                    case "PC?": return channel.CurrentText;
+                    case "PV": channel.Voltage = Lambda.Number(argument, RatedVoltage, "E01"); return "OK";
+                    case "PC": channel.Current = Lambda.Number(argument, RatedCurrent, "C03"); return "OK";
+                    case "PV?": return Format(channel.Voltage, "00.000");
+                    case "PC?": return Format(channel.Current, "00.000");
                     case "OUT": channel.Output = Switch(argument); return "OK";
                     case "OUT?": return channel.Output ? "ON" : "OFF";
                     case "DVC?": return string.Join(",", Format(OutputVoltage, "00.000"), Format(channel.Voltage, "00.000"), Format(UnitCurrent(channel), "00.000"), Format(channel.Current, "00.000"), Format(RatedVoltage * 1.2, "00.000"), Format(0, "00.000"));

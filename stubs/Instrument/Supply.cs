@@ -20,7 +20,6 @@ namespace Instrument
         public double MaxVoltage, MaxCurrent;
         public string Module;
         public double Voltage, Current;
-        public string VoltageText, CurrentText;
         public bool Output, Sense, Fan;
         public string Range;
 
@@ -43,8 +42,6 @@ namespace Instrument
         {
             Voltage = 0.0;
             Current = MaxCurrent;
-            VoltageText = Supply.Format(Voltage, "00.000");
-            CurrentText = Supply.Format(Current, "00.000");
             Output = Sense = Fan = false;
             Range = "LOW";
         }
