@@ -20,8 +20,8 @@ namespace LORREVEX.Forms
         private readonly bool isRS232;
         /// <summary>
         /// Starts at 2, which matches neither range code, so the first voltage setting always sends
-        /// a range command; a reset sets it back to 2. After that, 1 means HIGH and 0 means LOW, and the command is resent
-        /// only when the range changes.
+        /// a range command; a reset sets it back to 2. After that, 1 means HIGH and 0 means LOW,
+        /// and the command is resent only when the range changes.
         /// </summary>
         private int ActualVoltageRange = 2;
 
