@@ -201,7 +201,7 @@ namespace LORREVEX.Forms
                 string[] splitTokenCurrent = { "-" };
                 string[] values = new string[2];
                 values = response.Split(splitTokenCurrent, StringSplitOptions.RemoveEmptyEntries);
-                totalMaxcurrent = totalMaxcurrent + Convert.ToDouble(values[1]);
+                totalMaxcurrent = totalMaxcurrent + Convert.ToDouble(values[1], CultureInfo.InvariantCulture);
                 this.maxCurrent[i] = values[1];
                 this.maxVoltage[i] = values[0].Remove(0, 10);
             }
@@ -211,7 +211,7 @@ namespace LORREVEX.Forms
             // to 0.999.
             for (int i = 0; i < numberParallelDevices; i++)
             {
-                this.currentRate[i] = Math.Round(Convert.ToDouble(this.maxCurrent[i]) / totalMaxcurrent, 3);
+                this.currentRate[i] = Math.Round(Convert.ToDouble(this.maxCurrent[i], CultureInfo.InvariantCulture) / totalMaxcurrent, 3);
             }
         }
 
