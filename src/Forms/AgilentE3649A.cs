@@ -61,10 +61,10 @@ namespace LORREVEX.Forms
             // with the request.
             Communication.PortWrite(Framework.Options.TraceLevel.Normal, "", "VOLT?", "Read voltage", 0, "");
             string returnValue = Communication.PortRead(Framework.Options.TraceLevel.Normal, "", "Read voltage response", 0, 0, "", true, "");
-            double newValue;
+            double convertedResponse;
             try
             {
-                newValue = Double.Parse(returnValue, System.Globalization.CultureInfo.InvariantCulture);
+                convertedResponse = Double.Parse(returnValue, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch
             {
@@ -72,11 +72,11 @@ namespace LORREVEX.Forms
             }
             // Rounding to 5 places takes away float noise from the parse before the 0.0001
             // tolerance check.
-            newValue = Math.Round(newValue, 5);
+            convertedResponse = Math.Round(convertedResponse, 5);
             // The length check runs after the parse, so a short reply that is not numeric fails as
             // "Parse Error" first.
             if (returnValue.Length < 5) throw new Exception(String.Format("Invalid response: {0}", returnValue));
-            if (Math.Abs(Double.Parse(newvoltage, System.Globalization.CultureInfo.InvariantCulture) - newValue) > 0.0001) throw new Exception(String.Format("Set voltage error (aim: {0}, value: {1})", value, newValue));
+            if (Math.Abs(Double.Parse(newvoltage, System.Globalization.CultureInfo.InvariantCulture) - convertedResponse) > 0.0001) throw new Exception(String.Format("Set voltage error (aim: {0}, value: {1})", value, convertedResponse));
         }
 
         protected override void OnSetCurrent(double value, int channel, bool powerOn)
@@ -94,20 +94,20 @@ namespace LORREVEX.Forms
             ReceiveOPC();
             Communication.PortWrite(Framework.Options.TraceLevel.Normal, "", "CURR?", "Read maximum current", 0, "");
             string returnValue = Communication.PortRead(Framework.Options.TraceLevel.Normal, "", "Read maximum current response", 0, 0, "", true, "");
-            double newValue;
+            double convertedResponse;
             try
             {
-                newValue = Double.Parse(returnValue, System.Globalization.CultureInfo.InvariantCulture);
+                convertedResponse = Double.Parse(returnValue, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch
             {
                 throw new Exception("Parse Error");
             }
-            newValue = Math.Round(newValue, 5);
+            convertedResponse = Math.Round(convertedResponse, 5);
             if (returnValue.Length < 5) throw new Exception(String.Format("Invalid response: {0}", returnValue));
             // Unlike the voltage error, this message reports the formatted request and the raw
             // reply.
-            if (Math.Abs(value - newValue) > 0.0001) throw new Exception(String.Format("Set maximum current error (aim: {0}, value: {1})", newcurrent, returnValue));
+            if (Math.Abs(value - convertedResponse) > 0.0001) throw new Exception(String.Format("Set maximum current error (aim: {0}, value: {1})", newcurrent, returnValue));
         }
 
         protected override void OnEnable(bool value, int channel)
@@ -119,24 +119,24 @@ namespace LORREVEX.Forms
             }
             Communication.PortWrite(Framework.Options.TraceLevel.Normal, "", "INST:NSEL " + (channel + 1), "Select Supply " + (channel + 1), 0, "");
             ReceiveOPC();
-            Int16 newValue;
+            Int16 desired;
             if (value)
             {
                 Communication.PortWrite(Framework.Options.TraceLevel.Normal, "", "OUTP ON", "Power on", 0, "");
-                newValue = 1;
+                desired = 1;
             }
             else
             {
                 Communication.PortWrite(Framework.Options.TraceLevel.Normal, "", "OUTP OFF", "Power off", 0, "");
-                newValue = 0;
+                desired = 0;
             }
             ReceiveOPC();
             Communication.PortWrite(Framework.Options.TraceLevel.Normal, "", "OUTP?", "Read power status", 0, "");
             string returnValue = Communication.PortRead(Framework.Options.TraceLevel.Normal, "", "Read power status response", 0, 0, "", true, "");
             // The reply must be "0" or "1". Convert.ToInt16 throws on anything else instead of
             // reporting a mismatch.
-            int returnValue1 = Convert.ToInt16(returnValue);
-            if (returnValue1 != newValue) throw new Exception(String.Format("Set on/off error (aim: {0}, value: {1})", newValue, returnValue1));
+            int responseInt = Convert.ToInt16(returnValue);
+            if (responseInt != desired) throw new Exception(String.Format("Set on/off error (aim: {0}, value: {1})", desired, responseInt));
         }
 
         /// <summary> 
@@ -173,10 +173,10 @@ namespace LORREVEX.Forms
             ReceiveOPC();
             Communication.PortWrite(Framework.Options.TraceLevel.Normal, "", "OUTP?", "Read power status", 0, "");
             string returnValue = Communication.PortRead(Framework.Options.TraceLevel.Normal, "", "Read power status response", 0, 0, "", true, "");
-            Int32 returnValue1 = Convert.ToInt32(returnValue);
+            Int32 responseInt = Convert.ToInt32(returnValue);
             // After *RST the output is expected to be off, so any reply other than 0 counts as a
             // failed reset.
-            if (returnValue1 != 0) throw new Exception(String.Format("Reset error (response: {0})", returnValue));
+            if (responseInt != 0) throw new Exception(String.Format("Reset error (response: {0})", returnValue));
         }
 
         private void CheckVoltRange(double inValue)
@@ -221,16 +221,16 @@ namespace LORREVEX.Forms
             {
                 Communication.PortWrite(Framework.Options.TraceLevel.Normal, "", "*OPC?", "Get OPC State", 0, "");
                 string returnValue = Communication.PortRead(Framework.Options.TraceLevel.Normal, "", "Read operation complete response", 0, 0, "", true, "");
-                int returnValue1;
+                int responseInt;
                 try
                 {
-                    returnValue1 = Int32.Parse(returnValue, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                    responseInt = Int32.Parse(returnValue, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (Exception e)
                 {
                     throw new Exception(String.Format("Set operation complete error (response: {0}, Exception: {1})", returnValue, e.Message));
                 }
-                if (returnValue1 != 1) throw new Exception(String.Format("Set operation complete error (aim: {0}, value: {1})", 1, returnValue1));
+                if (responseInt != 1) throw new Exception(String.Format("Set operation complete error (aim: {0}, value: {1})", 1, responseInt));
             }
         }
 
@@ -252,28 +252,28 @@ namespace LORREVEX.Forms
             Communication.PortWrite(Framework.Options.TraceLevel.Normal, "", "INST:NSEL " + (channel + 1), "Select Supply " + (channel + 1), 0, "");
             ReceiveOPC();
             Communication.PortWrite(traceLevel, "", "MEAS:VOLT?", "Read voltage", 0, "");
-            string returnValue = Communication.PortRead(traceLevel, "", "Read voltage response", 0, 0, "", true, "");
+            string responseVoltage = Communication.PortRead(traceLevel, "", "Read voltage response", 0, 0, "", true, "");
             // Both replies are fetched and length-checked before either is parsed. Replies shorter
             // than 6 characters are rejected.
-            if (returnValue.Length < 6) throw new Exception(String.Format("Invalid response: {0}", returnValue));
+            if (responseVoltage.Length < 6) throw new Exception(String.Format("Invalid response: {0}", responseVoltage));
             Communication.PortWrite(traceLevel, "", "MEAS:CURR?", "Read current", 0, "");
-            string returnValue2 = Communication.PortRead(traceLevel, "", "Read current response", 0, 0, "", true, "");
-            if (returnValue2.Length < 6) throw new Exception(String.Format("Invalid response: {0}", returnValue2));
+            string responseCurrent = Communication.PortRead(traceLevel, "", "Read current response", 0, 0, "", true, "");
+            if (responseCurrent.Length < 6) throw new Exception(String.Format("Invalid response: {0}", responseCurrent));
             try
             {
-                voltage = Double.Parse(returnValue, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                voltage = Double.Parse(responseVoltage, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {
-                throw new Exception(String.Format("Read voltage error (response: {0}, exception: {1}", returnValue, e.Message));
+                throw new Exception(String.Format("Read voltage error (response: {0}, exception: {1}", responseVoltage, e.Message));
             }
             try
             {
-                current = Double.Parse(returnValue2, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                current = Double.Parse(responseCurrent, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {
-                throw new Exception(String.Format("Read current error (response: {0}, exception: {1}", returnValue2, e.Message));
+                throw new Exception(String.Format("Read current error (response: {0}, exception: {1}", responseCurrent, e.Message));
             }
         }
 

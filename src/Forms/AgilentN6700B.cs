@@ -66,13 +66,10 @@ namespace LORREVEX.Forms
 
 		private string GetPsType(int channel)
 		{
-			string retValue;
             // The module type is compared as an exact string in GetLimits, so any extra characters
             // in the reply fall through to the default case and throw.
             this.Communication.PortWrite(TraceLevel.Normal, string.Empty, "SYST:CHAN:MOD? (@" + (channel + 1) + ")", "Ged Module Type for channel " + (channel + 1), 0, string.Empty);
-			retValue = this.Communication.PortRead(TraceLevel.Normal, string.Empty, "Read Module Type", 0, 0, string.Empty, true, string.Empty);
-
-			return (retValue);
+			return this.Communication.PortRead(TraceLevel.Normal, string.Empty, "Read Module Type", 0, 0, string.Empty, true, string.Empty);
 		}
 
 		/// <summary>
@@ -139,21 +136,21 @@ namespace LORREVEX.Forms
 		/// </summary>
 		protected override void OnEnable(bool value, int channel)
 		{
-			int ivalue;
+			int desired;
 			if (value)
 			{
                 this.Communication.PortWrite(LORREVEX.Framework.Options.TraceLevel.Normal, string.Empty, "OUTP ON, (@" + (channel + 1) + ")", "Power on channel " + (channel + 1), 0, string.Empty);
-				ivalue = 1;
+				desired = 1;
 			}
 			else
 			{
                 this.Communication.PortWrite(LORREVEX.Framework.Options.TraceLevel.Normal, string.Empty, "OUTP OFF, (@" + (channel + 1) + ")", "Power off channel " + (channel + 1), 0, string.Empty);
-				ivalue = 0;
+				desired = 0;
 			}
 			this.Communication.PortWrite(TraceLevel.Normal, string.Empty, "OUTP:STAT? (@" + (channel + 1) + ")", "Read power status" + (channel + 1), 0, string.Empty);
 			string read = this.Communication.PortRead(TraceLevel.Normal, string.Empty, "Read power status response" + (channel + 1), 0, 0, string.Empty, true, string.Empty);
-			int iread = Convert.ToInt16(read);
-			if (iread != ivalue) throw (new Exception(string.Format("Set on/off error (aim: {0}, value: {1})", ivalue, iread)));
+			int stateRead = Convert.ToInt16(read);
+			if (stateRead != desired) throw (new Exception(string.Format("Set on/off error (aim: {0}, value: {1})", desired, stateRead)));
 		}
 
 		/// <summary>
@@ -186,22 +183,22 @@ namespace LORREVEX.Forms
 			TraceLevel traceToUse = cyclic ? LORREVEX.Framework.Options.TraceLevel.Cyclic : LORREVEX.Framework.Options.TraceLevel.Normal;
 
 			this.Communication.PortWrite(traceToUse, string.Empty, "MEAS:VOLT? (@" + (channel + 1) + ")", "Read voltage at channel " + (channel + 1), 0, string.Empty);
-			string read = this.Communication.PortRead(traceToUse, string.Empty, "Read voltage response at channel " + (channel + 1), 0, 0, string.Empty, true, string.Empty);
-			if (read.Length < 6) throw (new Exception(string.Format("Invalid response: {0}", read)));
+			string voltageRead = this.Communication.PortRead(traceToUse, string.Empty, "Read voltage response at channel " + (channel + 1), 0, 0, string.Empty, true, string.Empty);
+			if (voltageRead.Length < 6) throw (new Exception(string.Format("Invalid response: {0}", voltageRead)));
 
 			this.Communication.PortWrite(traceToUse, string.Empty, "MEAS:CURR? (@" + (channel + 1) + ")", "Read currentat channel " + (channel + 1), 0, string.Empty);
-			string read2 = this.Communication.PortRead(traceToUse, string.Empty, "Read current responseat channel " + (channel + 1), 0, 0, string.Empty, true, string.Empty);
-			if (read2.Length < 6) throw (new Exception(string.Format("Invalid response: {0}", read2)));
+			string currentRead = this.Communication.PortRead(traceToUse, string.Empty, "Read current responseat channel " + (channel + 1), 0, 0, string.Empty, true, string.Empty);
+			if (currentRead.Length < 6) throw (new Exception(string.Format("Invalid response: {0}", currentRead)));
 
-			try { voltage = double.Parse(read, NumberStyles.Any, CultureInfo.InvariantCulture); }
+			try { voltage = double.Parse(voltageRead, NumberStyles.Any, CultureInfo.InvariantCulture); }
 			catch (Exception e)
 			{
-				throw (new Exception(string.Format("Read voltage error (response: {0}, exception: {1}", read, e.Message)));
+				throw (new Exception(string.Format("Read voltage error (response: {0}, exception: {1}", voltageRead, e.Message)));
 			}
-			try { current = double.Parse(read2, NumberStyles.Any, CultureInfo.InvariantCulture); }
+			try { current = double.Parse(currentRead, NumberStyles.Any, CultureInfo.InvariantCulture); }
 			catch (Exception e)
 			{
-				throw (new Exception(string.Format("Read current error (response: {0}, exception: {1}", read2, e.Message)));
+				throw (new Exception(string.Format("Read current error (response: {0}, exception: {1}", currentRead, e.Message)));
 			}
 		}
 

@@ -100,14 +100,14 @@ namespace LORREVEX.Forms
 		/// <param name="format">The value format (scale of the edit value).</param>
 		public void SetValue(double value, double scaleMaximum, double scaleMinimum, string unit, string scaleFormatNormal, string scaleFormatSmall, double displayAcceleration, string format)
 		{
-			// Mode must run first because the clamping below reads the scale limits that Mode has
-			// just set.
-			Mode(scaleMaximum, scaleMinimum, unit, scaleFormatNormal, scaleFormatSmall);
+			// SetScale must run first because the clamping below reads the scale limits that
+			// SetScale has just set.
+			SetScale(scaleMaximum, scaleMinimum, unit, scaleFormatNormal, scaleFormatSmall);
 			// The pointer is pinned to the scale ends. With a scale of 0..1000, a value of 1250
 			// draws at 1000 and -20 draws at 0.
 			analogDisplay.SetValue(Math.Max(analogDisplay.ScaleMinimum, Math.Min(analogDisplay.ScaleMaximum, value)), displayAcceleration);
-			// This is clamped against the large dial's limits. Mode copied the same limits to both
-			// dials, so they match.
+			// This is clamped against the large dial's limits. SetScale copied the same limits to
+			// both dials, so they match.
 			analogDisplaySmall.SetValue(Math.Max(analogDisplay.ScaleMinimum, Math.Min(analogDisplay.ScaleMaximum, value)), displayAcceleration);
 
 			// Only the large dial's ShowOverUnderflow flag decides the text. The small dial's flag
@@ -128,7 +128,7 @@ namespace LORREVEX.Forms
 				}
 				else
 				{
-					// The unit comes back from the dial, and Mode has just set it to the unit
+					// The unit comes back from the dial, and SetScale has just set it to the unit
 					// argument.
 					valueTextBox.Text = value.ToString(format) + " " + analogDisplay.Unit;
 					valueTextBox.ForeColor = Color.Black;
@@ -156,11 +156,11 @@ namespace LORREVEX.Forms
 			// which gives the 240 degree arc. At 300x150 it is 2.0, which gives the 90 degree arc.
 			// The division is in double, so a zero height gives Infinity or NaN instead of an
 			// exception.
-			double gauge = (Convert.ToDouble(analogDisplay.ClientRectangle.Width) / Convert.ToDouble(analogDisplay.ClientRectangle.Height));
+			double aspectRatio = (Convert.ToDouble(analogDisplay.ClientRectangle.Width) / Convert.ToDouble(analogDisplay.ClientRectangle.Height));
 
 			// Both dials take their arc from the large dial's shape so they stay alike.
-			analogDisplay.ScaleAngle = (gauge > 1.5) ? 90 : 240;
-			analogDisplaySmall.ScaleAngle = (gauge > 1.5) ? 90 : 240;
+			analogDisplay.ScaleAngle = (aspectRatio > 1.5) ? 90 : 240;
+			analogDisplaySmall.ScaleAngle = (aspectRatio > 1.5) ? 90 : 240;
 
 			// Small mode.
 			if(ClientRectangle.Width < 300)
@@ -191,7 +191,7 @@ namespace LORREVEX.Forms
 		/// <param name="unit">The unit of the meter value (e.g. mV).</param>
 		/// <param name="scaleFormatNormal">The normal format of the value (scale of the meter).</param>
 		/// <param name="scaleFormatSmall">The small format of the value (scale of the meter).</param>
-		private void Mode(double scaleMaximum, double scaleMinimum, string unit, string scaleFormatNormal, string scaleFormatSmall)
+		private void SetScale(double scaleMaximum, double scaleMinimum, string unit, string scaleFormatNormal, string scaleFormatSmall)
 		{
 			analogDisplay.ScaleMaximum = scaleMaximum;
 			analogDisplay.ScaleMinimum = scaleMinimum;

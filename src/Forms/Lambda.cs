@@ -199,8 +199,7 @@ namespace LORREVEX.Forms
                 Thread.Sleep(ReadDelay);
                 response = this.Communication.PortRead(TraceLevel.Normal, string.Empty, "Read Get Type response", 0, 0, string.Empty, true, string.Empty);
                 string[] splitTokenCurrent = { "-" };
-                string[] values = new string[2];
-                values = response.Split(splitTokenCurrent, StringSplitOptions.RemoveEmptyEntries);
+                string[] values = response.Split(splitTokenCurrent, StringSplitOptions.RemoveEmptyEntries);
                 totalMaxcurrent = totalMaxcurrent + Convert.ToDouble(values[1], CultureInfo.InvariantCulture);
                 this.maxCurrent[i] = values[1];
                 this.maxVoltage[i] = values[0].Remove(0, 10);

@@ -102,8 +102,8 @@ namespace LORREVEX.Forms
 		/// </summary>
 		private double AdjustUnit(ref string unit)
 		{
-			bool hz = (unit == "Hz" || unit == "Ohm");
-			if (hz)
+			bool hzOrOhm = (unit == "Hz" || unit == "Ohm");
+			if (hzOrOhm)
 			{
 				this.x1ToolStripMenuItem.Visible = false;
 				this.x01ToolStripMenuItem.Visible = false;
@@ -119,33 +119,33 @@ namespace LORREVEX.Forms
 				this.x01ToolStripMenuItem.Visible = true;
 				this.x001ToolStripMenuItem.Visible = true;
 			}
-			double factor = 1.0;
+			double multiplier = 1.0;
             // Values below 1 are shown in milli units, except for Hz and Ohm, which have no milli
             // ranges.
             if (this.factor < 1.0)
             {
-                if (!hz)
+                if (!hzOrOhm)
                 {
-                    factor = 1000;
+                    multiplier = 1000;
                     unit = "m" + unit;
                 }
             }
             else if (this.factor >= 1e+9)
             {
-                factor = 1e-9;
+                multiplier = 1e-9;
                 unit = "G" + unit;
             }
             else if (this.factor >= 1e+6)
 			{
-				factor = 1e-6;
+				multiplier = 1e-6;
 				unit = "M" + unit;
 			}
 			else if (this.factor >= 1000)
 			{
-				factor = 1.0e-3;
+				multiplier = 1.0e-3;
 				unit = "k" + unit;
 			}
-			return factor;
+			return multiplier;
 		}
 
 		/// <summary>
@@ -163,12 +163,12 @@ namespace LORREVEX.Forms
                     bool limitFound = false;
                     // Hz and Ohm start at index 3 (full scale 1), because the milli ranges are
                     // hidden for them.
-                    for (int scaleFactor = 3; scaleFactor < 14; ++scaleFactor)
+                    for (int index = 3; index < 14; ++index)
                     {
                         if (Math.Abs(value) < limitToReach)
                         {
                             limitFound = true;
-                            this.SetScaleFactor(scaleFactor);
+                            this.SetScaleFactor(index);
                             break;
                         }
                         limitToReach *= 10.0;
@@ -182,12 +182,12 @@ namespace LORREVEX.Forms
                 {
                     double limitToReach = 0.001;
                     bool limitFound = false;
-                    for (int scaleFactor = 0; scaleFactor < 14; ++scaleFactor)
+                    for (int index = 0; index < 14; ++index)
                     {
                         if (Math.Abs(value) < limitToReach)
                         {
                             limitFound = true;
-                            this.SetScaleFactor(scaleFactor);
+                            this.SetScaleFactor(index);
                             break;
                         }
                         limitToReach *= 10.0;
@@ -218,8 +218,8 @@ namespace LORREVEX.Forms
 			// Both the value and the full scale are converted with the same prefix multiplier. A
 			// unipolar meter starts at 0; otherwise the scale is symmetric around zero.
 			this.currentUnipolar = unipolarToSet;
-			double factor = this.AdjustUnit(ref unit);
-            this.SetValue(value * factor, this.factor * factor, this.currentUnipolar ? 0 : -this.factor * factor, unit, "0.0", "0.0", 7.5, "0.0000");
+			double multiplier = this.AdjustUnit(ref unit);
+            this.SetValue(value * multiplier, this.factor * multiplier, this.currentUnipolar ? 0 : -this.factor * multiplier, unit, "0.0", "0.0", 7.5, "0.0000");
 		}
 
 		#endregion

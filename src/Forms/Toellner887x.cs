@@ -26,56 +26,56 @@ namespace LORREVEX.Forms
         {
             string command;
             string response;
-            String v;
+            String voltageText;
 
             // Two decimal places and three integer digits: 12.5 becomes "012.50", and the
             // read-back must match this text exactly.
-            v = value.ToString("000.00", CultureInfo.InvariantCulture);
-            command = "" + ":VOLT " + v + ";" + "*OPC?";
+            voltageText = value.ToString("000.00", CultureInfo.InvariantCulture);
+            command = ":VOLT " + voltageText + ";" + "*OPC?";
             Communication.PortWrite(TraceLevel.Normal, String.Empty, command, "Set voltage");
             // Consumes the *OPC? answer so the following :VOLT? read gets the voltage reply.
             ReceiveOPC();
 
-            Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":VOLT?", "Read voltage");
+            Communication.PortWrite(TraceLevel.Normal, String.Empty, ":VOLT?", "Read voltage");
             Thread.Sleep(ReadDelay);
             response = Communication.PortRead(TraceLevel.Normal, String.Empty, "Read voltage response", 0, 0, String.Empty, true, String.Empty);
-            if (response != v)
-                throw new Exception(String.Format("Set voltage error (aim: {0}, value: {1})", v, response));
+            if (response != voltageText)
+                throw new Exception(String.Format("Set voltage error (aim: {0}, value: {1})", voltageText, response));
         }
 
         protected override void OnSetCurrent(double value, int channel, bool powerOn)
         {
             string command;
             string response;
-            String i;
+            String currentText;
 
             // Same exact-string read-back rule as voltage: 3.2 is sent and expected back as
             // "003.20".
-            i = value.ToString("000.00", CultureInfo.InvariantCulture);
-            command = "" + ":CURR " + i + ";" + "*OPC?";
+            currentText = value.ToString("000.00", CultureInfo.InvariantCulture);
+            command = ":CURR " + currentText + ";" + "*OPC?";
             Communication.PortWrite(TraceLevel.Normal, String.Empty, command, "Set maximum current");
             ReceiveOPC();
 
-            Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":CURR?", "Read maximum current");
+            Communication.PortWrite(TraceLevel.Normal, String.Empty, ":CURR?", "Read maximum current");
             Thread.Sleep(ReadDelay);
             response = Communication.PortRead(TraceLevel.Normal, String.Empty, "Read maximum current response", 0, 0, String.Empty, true, String.Empty);
-            if (response != i)
-                throw new Exception(String.Format("Set maximum current error (aim: {0}, value: {1})", i, response));
+            if (response != currentText)
+                throw new Exception(String.Format("Set maximum current error (aim: {0}, value: {1})", currentText, response));
         }
 
         protected override void OnEnable(bool value, int channel)
         {
             if (value)
             {
-                Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":OUTP 1" + ";" + "*OPC?", "Power on");
+                Communication.PortWrite(TraceLevel.Normal, String.Empty, ":OUTP 1" + ";" + "*OPC?", "Power on");
                 ReceiveOPC();
-                Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":OUTP?", "Read power status");
+                Communication.PortWrite(TraceLevel.Normal, String.Empty, ":OUTP?", "Read power status");
             }
             else
             {
-                Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":OUTP 0" + ";" + "*OPC?", "Power off");
+                Communication.PortWrite(TraceLevel.Normal, String.Empty, ":OUTP 0" + ";" + "*OPC?", "Power off");
                 ReceiveOPC();
-                Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":OUTP?", "Read power status");
+                Communication.PortWrite(TraceLevel.Normal, String.Empty, ":OUTP?", "Read power status");
             }
             Thread.Sleep(ReadDelay);
             string response = Communication.PortRead(TraceLevel.Normal, String.Empty, "Read power status response", 0, 0, String.Empty, true, String.Empty);
@@ -96,14 +96,13 @@ namespace LORREVEX.Forms
 
         protected override void OnSetSense(bool sense, int channel, bool powerOn)
         {
-            Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":SENS:VOLT:DET " + (sense ? "EXT" : "INT") + ";" + "*OPC?", "Set sense " + (sense ? "on" : "off"));
+            Communication.PortWrite(TraceLevel.Normal, String.Empty, ":SENS:VOLT:DET " + (sense ? "EXT" : "INT") + ";" + "*OPC?", "Set sense " + (sense ? "on" : "off"));
             String senseString = (sense ? "EXT" : "INT");
             ReceiveOPC();
 
-            Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":SENS:VOLT:DET?", "Read sense status");
+            Communication.PortWrite(TraceLevel.Normal, String.Empty, ":SENS:VOLT:DET?", "Read sense status");
             Thread.Sleep(ReadDelay);
             string response = Communication.PortRead(TraceLevel.Normal, String.Empty, "Read sense status response", 0, 0, String.Empty, true, String.Empty);
-            int senseOnOff = response.Length;
             // Replies under three characters are rejected before comparing with "EXT" or "INT".
             if (response.Length < 3)
                 throw new Exception(String.Format("Set sense error (response: {0}, Exception: {1})", response, "buffer length < 3"));
@@ -120,7 +119,7 @@ namespace LORREVEX.Forms
         {
             // Unlike the 8952 no *CLS precedes the reset, so a leftover reply in the buffer would
             // be read as the *OPC? answer.
-            Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + "*RST" + ";" + "*OPC?", "Reset");
+            Communication.PortWrite(TraceLevel.Normal, String.Empty, "*RST" + ";" + "*OPC?", "Reset");
             ReceiveOPC();
         }
 

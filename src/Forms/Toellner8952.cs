@@ -20,7 +20,7 @@ namespace LORREVEX.Forms
         {
             VoltageMaximum = 60;
             CurrentMaximum = 20;
-            // Passed to the base class unchanged; limits here are the defaults until GetType
+            // Passed to the base class unchanged; limits here are the defaults until DetectModel
             // narrows them from the identity string.
             SyncPowerOn = true;
         }
@@ -29,46 +29,46 @@ namespace LORREVEX.Forms
         {
             string command;
             string response;
-            String v;
+            String voltageText;
 
             // Read-back is compared as a string, so this format must match the instrument's reply
             // exactly; 5.5 becomes "05.500", and a reply of "5.5" would fail the check.
-            v = value.ToString("00.000", CultureInfo.InvariantCulture);
+            voltageText = value.ToString("00.000", CultureInfo.InvariantCulture);
             // Selects the output first so the following :VOLT applies to this channel; channel is
             // zero-based, so channel 0 selects OUT1.
             Communication.PortWrite(TraceLevel.Normal, String.Empty, "INST OUT" + (channel + 1), "Select Supply " + (channel + 1));
-            command = "" + ":VOLT " + v + ";" + "*OPC?";
+            command = ":VOLT " + voltageText + ";" + "*OPC?";
             Communication.PortWrite(TraceLevel.Normal, String.Empty, command, "Set voltage");
             // Consumes the "1" answered by *OPC? so the next read returns the :VOLT? reply and not
             // the completion flag.
             ReceiveOPC();
 
-            Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":VOLT?", "Read voltage");
+            Communication.PortWrite(TraceLevel.Normal, String.Empty, ":VOLT?", "Read voltage");
             Thread.Sleep(ReadDelay);
             response = Communication.PortRead(TraceLevel.Normal, String.Empty, "Read voltage response", 0, 0, String.Empty, true, String.Empty);
-            if (response != v)
-                throw new Exception(String.Format("Set voltage error (aim: {0}, value: {1})", v, response));
+            if (response != voltageText)
+                throw new Exception(String.Format("Set voltage error (aim: {0}, value: {1})", voltageText, response));
         }
 
         protected override void OnSetCurrent(double value, int channel, bool powerOn)
         {
             string command;
             string response;
-            String i;
+            String currentText;
 
             // Same exact-string contract as the voltage: 1.25 becomes "01.250" and must come back
             // identically.
-            i = value.ToString("00.000", CultureInfo.InvariantCulture);
+            currentText = value.ToString("00.000", CultureInfo.InvariantCulture);
             Communication.PortWrite(TraceLevel.Normal, String.Empty, "INST OUT" + (channel + 1), "Select Supply " + (channel + 1));
-            command = "" + ":CURR " + i + ";" + "*OPC?";
+            command = ":CURR " + currentText + ";" + "*OPC?";
             Communication.PortWrite(TraceLevel.Normal, String.Empty, command, "Set maximum current");
             ReceiveOPC();
 
-            Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":CURR?", "Read maximum current");
+            Communication.PortWrite(TraceLevel.Normal, String.Empty, ":CURR?", "Read maximum current");
             Thread.Sleep(ReadDelay);
             response = Communication.PortRead(TraceLevel.Normal, String.Empty, "Read maximum current response", 0, 0, String.Empty, true, String.Empty);
-            if (response != i)
-                throw new Exception(String.Format("Set maximum current error (aim: {0}, value: {1})", i, response));
+            if (response != currentText)
+                throw new Exception(String.Format("Set maximum current error (aim: {0}, value: {1})", currentText, response));
         }
 
         /// <summary>
@@ -79,15 +79,15 @@ namespace LORREVEX.Forms
             Communication.PortWrite(TraceLevel.Normal, String.Empty, "INST OUT" + (channel + 1), "Select Supply " + (channel + 1));
             if (value)
             {
-                Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":OUTP 1" + ";" + "*OPC?", "Power on");
+                Communication.PortWrite(TraceLevel.Normal, String.Empty, ":OUTP 1" + ";" + "*OPC?", "Power on");
                 ReceiveOPC();
-                Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":OUTP?", "Read power status");
+                Communication.PortWrite(TraceLevel.Normal, String.Empty, ":OUTP?", "Read power status");
             }
             else
             {
-                Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":OUTP 0" + ";" + "*OPC?", "Power off");
+                Communication.PortWrite(TraceLevel.Normal, String.Empty, ":OUTP 0" + ";" + "*OPC?", "Power off");
                 ReceiveOPC();
-                Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":OUTP?", "Read power status");
+                Communication.PortWrite(TraceLevel.Normal, String.Empty, ":OUTP?", "Read power status");
             }
             Thread.Sleep(ReadDelay);
             string response = Communication.PortRead(TraceLevel.Normal, String.Empty, "Read power status response", 0, 0, String.Empty, true, String.Empty);
@@ -109,14 +109,13 @@ namespace LORREVEX.Forms
         protected override void OnSetSense(bool sense, int channel, bool powerOn)
         {
             Communication.PortWrite(TraceLevel.Normal, String.Empty, "INST OUT" + (channel + 1), "Select Supply " + (channel + 1));
-            Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":SENS:VOLT:DET " + (sense ? "EXT" : "INT") + ";" + "*OPC?", "Set sense " + (sense ? "on" : "off"));
+            Communication.PortWrite(TraceLevel.Normal, String.Empty, ":SENS:VOLT:DET " + (sense ? "EXT" : "INT") + ";" + "*OPC?", "Set sense " + (sense ? "on" : "off"));
             String senseString = (sense ? "EXT" : "INT");
             ReceiveOPC();
 
-            Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + ":SENS:VOLT:DET?", "Read sense status");
+            Communication.PortWrite(TraceLevel.Normal, String.Empty, ":SENS:VOLT:DET?", "Read sense status");
             Thread.Sleep(ReadDelay);
             string response = Communication.PortRead(TraceLevel.Normal, String.Empty, "Read sense status response", 0, 0, String.Empty, true, String.Empty);
-            int senseOnOff = response.Length;
             // Replies shorter than three characters cannot be "EXT" or "INT" and are reported
             // separately from a wrong mode.
             if (response.Length < 3)
@@ -134,19 +133,18 @@ namespace LORREVEX.Forms
         /// Narrows the voltage and current limits to the detected model; an unlisted model keeps
         /// the limits already set.
         /// </summary>
-        public void GetType()
+        public void DetectModel()
         {
             Communication.PortWrite(TraceLevel.Normal, String.Empty, "*IDN?", "Get Type");
             Thread.Sleep(ReadDelay);
             string response = Communication.PortRead(TraceLevel.Normal, String.Empty, "Read operation complete response", 0, 0, String.Empty, true, String.Empty);
             String[] divideParameter = { "," };
-            String[] temResult = new String[4];
 
             // Expects a comma-separated identity reply with the model in the second field; fewer
             // than two fields throws IndexOutOfRangeException.
-            temResult = response.Split(divideParameter, StringSplitOptions.RemoveEmptyEntries);
+            String[] identityFields = response.Split(divideParameter, StringSplitOptions.RemoveEmptyEntries);
             String typeNo;
-            typeNo = temResult[1];
+            typeNo = identityFields[1];
             switch (typeNo)
             {
                 case "TOE8952-20":
@@ -180,7 +178,7 @@ namespace LORREVEX.Forms
         {
             // Clears status before the reset so that the *OPC? reply is the only pending answer.
             Communication.PortWrite(TraceLevel.Normal, String.Empty, "*CLS", "Clear System");
-            Communication.PortWrite(TraceLevel.Normal, String.Empty, "" + "*RST" + ";" + "*OPC?", "Reset");
+            Communication.PortWrite(TraceLevel.Normal, String.Empty, "*RST" + ";" + "*OPC?", "Reset");
             ReceiveOPC();
         }
 
@@ -261,7 +259,7 @@ namespace LORREVEX.Forms
         {
             // Model detection runs on every open, so the limits depend on the connected unit
             // rather than the constructor defaults.
-            GetType();
+            DetectModel();
         }
         public override void OnClose()
         {

@@ -43,44 +43,37 @@ namespace LORREVEX.Forms
         /// </summary>
         protected override void OnSetPower(double value, int channel, bool powerOn)
         {
-            POWERSUPPLY.PowerSupplyScript userDefinedPowerSupplyScript = GetPowerSupplyScript();
-            userDefinedPowerSupplyScript.OnSetPower(value, channel, powerOn);
+            GetPowerSupplyScript().OnSetPower(value, channel, powerOn);
         }
 
         protected override void OnSetCurrent(double value, int channel, bool powerOn)
         {
-            POWERSUPPLY.PowerSupplyScript userDefinedPowerSupplyScript = GetPowerSupplyScript();
-            userDefinedPowerSupplyScript.OnSetCurrent(value, channel, powerOn);
+            GetPowerSupplyScript().OnSetCurrent(value, channel, powerOn);
         }
 
         protected override void OnEnable(bool value, int channel)
         {
-            POWERSUPPLY.PowerSupplyScript userDefinedPowerSupplyScript = GetPowerSupplyScript();
-            userDefinedPowerSupplyScript.OnEnable(value, channel);
+            GetPowerSupplyScript().OnEnable(value, channel);
         }
 
         protected override void OnReset(int channel)
         {
-            POWERSUPPLY.PowerSupplyScript userDefinedPowerSupplyScript = GetPowerSupplyScript();
-            userDefinedPowerSupplyScript.OnReset(channel);
+            GetPowerSupplyScript().OnReset(channel);
         }
 
         protected override void OnMeasure(out double voltage, out double current, bool cyclic, int channel)
         {
-            POWERSUPPLY.PowerSupplyScript userDefinedPowerSupplyScript = GetPowerSupplyScript();
-            userDefinedPowerSupplyScript.OnMeasure(out voltage, out current, cyclic, channel);
+            GetPowerSupplyScript().OnMeasure(out voltage, out current, cyclic, channel);
         }
 
         protected override void OnSetSense(bool sense, int channel, bool powerOn)
         {
-            POWERSUPPLY.PowerSupplyScript userDefinedPowerSupplyScript = GetPowerSupplyScript();
-            userDefinedPowerSupplyScript.OnSetSense(sense, channel, powerOn);
+            GetPowerSupplyScript().OnSetSense(sense, channel, powerOn);
         }
 
         protected override void OnSetFan(bool fan, int channel, bool powerOn)
         {
-            POWERSUPPLY.PowerSupplyScript userDefinedPowerSupplyScript = GetPowerSupplyScript();
-            userDefinedPowerSupplyScript.OnSetFan(fan, channel, powerOn);
+            GetPowerSupplyScript().OnSetFan(fan, channel, powerOn);
         }
 
         private POWERSUPPLY.PowerSupplyScript GetPowerSupplyScript()

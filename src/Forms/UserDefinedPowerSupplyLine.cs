@@ -71,8 +71,7 @@ namespace LORREVEX.Forms
                 if (this.portIsOpen)
                     return;
 
-                PowerSupplyScript script = GetPowerSupplyScript();
-                script.OnOpen();
+                GetPowerSupplyScript().OnOpen();
 
                 this.Logging(TraceLevel.Normal, "Open port", "Open", string.Empty, Color.Brown, false);
                 this.portIsOpen = true;
@@ -93,8 +92,7 @@ namespace LORREVEX.Forms
                 {
                     this.Logging(TraceLevel.Normal, "Close port", "Close", string.Empty, Color.Brown, false);
 
-                    PowerSupplyScript script = GetPowerSupplyScript();
-                    script.OnClose();
+                    GetPowerSupplyScript().OnClose();
 
                     this.portIsOpen = false;
                 }
@@ -113,8 +111,7 @@ namespace LORREVEX.Forms
                 this.Logging(traceLevel, message, false, true, comment);
                 this.OpenPort(false);
 
-                PowerSupplyScript script = GetPowerSupplyScript();
-                script.OnWrite(message);
+                GetPowerSupplyScript().OnWrite(message);
             }
             return string.Empty;
         }
@@ -144,14 +141,12 @@ namespace LORREVEX.Forms
         /// </summary>
         public override bool DataAvailable()
         {
-            PowerSupplyScript script = GetPowerSupplyScript();
-            return script.OnDataAvailable();
+            return GetPowerSupplyScript().OnDataAvailable();
         }
 
         public override int BytesAvailable()
         {
-            PowerSupplyScript script = GetPowerSupplyScript();
-            return script.OnBytesAvailable();
+            return GetPowerSupplyScript().OnBytesAvailable();
         }
 
         public override bool IsOpen()
@@ -175,8 +170,7 @@ namespace LORREVEX.Forms
             {
                 this.OpenPort(false);
 
-                PowerSupplyScript script = GetPowerSupplyScript();
-                script.OnClear();
+                GetPowerSupplyScript().OnClear();
             }
         }
 

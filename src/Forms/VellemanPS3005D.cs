@@ -44,18 +44,18 @@ namespace LORREVEX.Forms
             System.Threading.Thread.Sleep(ReadDelay);
             // Reads at most 5 characters, which matches the "00.00" set-point format.
             string returnValue = Communication.PortRead(Framework.Options.TraceLevel.Normal, "", "Read voltage response", 0, 5, "", true, "");
-            double newValue;
+            double convertedResponse;
             try
             {
-                newValue = Double.Parse(returnValue, System.Globalization.CultureInfo.InvariantCulture);
+                convertedResponse = Double.Parse(returnValue, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch
             {
                 throw new Exception("Parse Error");
             }
-            newValue = Math.Round(newValue, 5);
+            convertedResponse = Math.Round(convertedResponse, 5);
             if (returnValue.Length < 5) throw new Exception(String.Format("Invalid response: {0}", returnValue));
-            if (Math.Abs(Double.Parse(newvoltage, System.Globalization.CultureInfo.InvariantCulture) - newValue) > 0.0001) throw new Exception(String.Format("Set voltage error (aim: {0}, value: {1})", value, newValue));
+            if (Math.Abs(Double.Parse(newvoltage, System.Globalization.CultureInfo.InvariantCulture) - convertedResponse) > 0.0001) throw new Exception(String.Format("Set voltage error (aim: {0}, value: {1})", value, convertedResponse));
         }
 
         protected override void OnSetCurrent(double value, int channel, bool powerOn)
@@ -69,18 +69,18 @@ namespace LORREVEX.Forms
             Communication.PortWrite(Framework.Options.TraceLevel.Normal, "", "ISET1?", "Read maximum current", 0, "");
             System.Threading.Thread.Sleep(ReadDelay);
             string returnValue = Communication.PortRead(Framework.Options.TraceLevel.Normal, "", "Read maximum current response", 0, 6, "", true, "");
-            double newValue;
+            double convertedResponse;
             try
             {
-                newValue = Double.Parse(returnValue, System.Globalization.CultureInfo.InvariantCulture);
+                convertedResponse = Double.Parse(returnValue, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch
             {
                 throw new Exception("Parse Error");
             }
-            newValue = Math.Round(newValue, 6);
+            convertedResponse = Math.Round(convertedResponse, 6);
             if (returnValue.Length < 6) throw new Exception(String.Format("Invalid response: {0}", returnValue));
-            if (Math.Abs(Double.Parse(newcurrent, System.Globalization.CultureInfo.InvariantCulture) - newValue) > 0.0001) throw new Exception(String.Format("Set maximum current error (aim: {0}, value: {1})", newcurrent, returnValue));
+            if (Math.Abs(Double.Parse(newcurrent, System.Globalization.CultureInfo.InvariantCulture) - convertedResponse) > 0.0001) throw new Exception(String.Format("Set maximum current error (aim: {0}, value: {1})", newcurrent, returnValue));
         }
 
         protected override void OnEnable(bool value, int channel)
@@ -101,8 +101,8 @@ namespace LORREVEX.Forms
             if (returnValue.Length < 1) throw new Exception(String.Format("Invalid response: {0}", returnValue));
             // STATUS? returns a status byte, and bit 0x40 is taken as the output-on flag.
             byte[] status = LORREVEX.Framework.Tools.NumTools.StringToByteArray(returnValue);
-            bool newValue = (status[0] & 0x40) == 0x40;
-            if (newValue != value) throw new Exception(String.Format("Set on/off error (aim: {0}, value: {1})", value, newValue));
+            bool outputOn = (status[0] & 0x40) == 0x40;
+            if (outputOn != value) throw new Exception(String.Format("Set on/off error (aim: {0}, value: {1})", value, outputOn));
         }
 
         /// <summary> 
@@ -148,28 +148,28 @@ namespace LORREVEX.Forms
             Framework.Options.TraceLevel traceLevel = cyclic ? Framework.Options.TraceLevel.Normal : Framework.Options.TraceLevel.Medium;
             Communication.PortWrite(traceLevel, "", "VOUT1?", "Read voltage", 0, "");
             System.Threading.Thread.Sleep(ReadDelay);
-            string returnValue = Communication.PortRead(traceLevel, "", "Read voltage response", 0, 5, "", true, "");
+            string responseVoltage = Communication.PortRead(traceLevel, "", "Read voltage response", 0, 5, "", true, "");
             // Each reply must be at least 5 characters, matching the 5-character read limit.
-            if (returnValue.Length < 5) throw new Exception(String.Format("Invalid response: {0}", returnValue));
+            if (responseVoltage.Length < 5) throw new Exception(String.Format("Invalid response: {0}", responseVoltage));
             Communication.PortWrite(traceLevel, "", "IOUT1?", "Read current", 0, "");
             System.Threading.Thread.Sleep(ReadDelay);
-            string returnValue2 = Communication.PortRead(traceLevel, "", "Read current response", 0, 5, "", true, "");
-            if (returnValue2.Length < 5) throw new Exception(String.Format("Invalid response: {0}", returnValue2));
+            string responseCurrent = Communication.PortRead(traceLevel, "", "Read current response", 0, 5, "", true, "");
+            if (responseCurrent.Length < 5) throw new Exception(String.Format("Invalid response: {0}", responseCurrent));
             try
             {
-                voltage = Double.Parse(returnValue, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                voltage = Double.Parse(responseVoltage, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch(Exception e)
             {
-                throw new Exception(String.Format("Read voltage  error (response: {0}, exception: {1}", returnValue, e.Message));
+                throw new Exception(String.Format("Read voltage  error (response: {0}, exception: {1}", responseVoltage, e.Message));
             }
             try
             {
-                current = Double.Parse(returnValue2, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                current = Double.Parse(responseCurrent, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {
-                throw new Exception(String.Format("Read  current error (response: {0}, exception: {1}", returnValue2, e.Message));
+                throw new Exception(String.Format("Read  current error (response: {0}, exception: {1}", responseCurrent, e.Message));
             }
         }
 
