@@ -11,7 +11,7 @@ namespace LORREVEX.Forms
     public class PowerSupplyMainForm : LicensedMainForm
     {
         private MenuStrip subMenuStrip;
-        private ToolStripMenuItem windowsToolStripMenuItem;
+        private ToolStripMenuItem powerSupplyToolStripMenuItem;
         private ToolStripMenuItem communicationToolStripMenuItem;
         private ToolStripSeparator toolStripMenuItem1;
         private ToolStripMenuItem settingsToolStripMenuItem;
@@ -47,7 +47,7 @@ namespace LORREVEX.Forms
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PowerSupplyMainForm));
             this.subMenuStrip = new System.Windows.Forms.MenuStrip();
-            this.windowsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.powerSupplyToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.communicationToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripSeparator();
             this.openToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -67,16 +67,16 @@ namespace LORREVEX.Forms
             // subMenuStrip
             // 
             this.subMenuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.windowsToolStripMenuItem});
+            this.powerSupplyToolStripMenuItem});
             this.subMenuStrip.Location = new System.Drawing.Point(0, 24);
             this.subMenuStrip.Name = "subMenuStrip";
             this.subMenuStrip.Size = new System.Drawing.Size(280, 24);
             this.subMenuStrip.TabIndex = 5;
             this.subMenuStrip.Text = "menuStrip1";
             // 
-            // windowsToolStripMenuItem
+            // powerSupplyToolStripMenuItem
             // 
-            this.windowsToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.powerSupplyToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.communicationToolStripMenuItem,
             this.toolStripMenuItem1,
             this.openToolStripMenuItem,
@@ -90,9 +90,9 @@ namespace LORREVEX.Forms
             this.currentToolStripMenuItem,
             this.toolStripMenuItem4,
             this.chartToolStripMenuItem});
-            this.windowsToolStripMenuItem.Name = "windowsToolStripMenuItem";
-            this.windowsToolStripMenuItem.Size = new System.Drawing.Size(90, 20);
-            this.windowsToolStripMenuItem.Text = "Power supply";
+            this.powerSupplyToolStripMenuItem.Name = "powerSupplyToolStripMenuItem";
+            this.powerSupplyToolStripMenuItem.Size = new System.Drawing.Size(90, 20);
+            this.powerSupplyToolStripMenuItem.Text = "Power supply";
             // 
             // communicationToolStripMenuItem
             // 
@@ -756,10 +756,10 @@ namespace LORREVEX.Forms
             // The RS232 Init methods overwrite any user-set serial options with fixed values for
             // the device, so editing these options in the UI has no effect for these types.
             powerSupplyOptionsData.CommunicationOptions.Baudrate = "9600";
-            powerSupplyOptionsData.CommunicationOptions.Handshake = 0;
+            powerSupplyOptionsData.CommunicationOptions.Handshake = (int)System.IO.Ports.Handshake.None;
             powerSupplyOptionsData.CommunicationOptions.DataBits = 8;
-            powerSupplyOptionsData.CommunicationOptions.StopBits = 1;
-            powerSupplyOptionsData.CommunicationOptions.Partiy = 2;
+            powerSupplyOptionsData.CommunicationOptions.StopBits = (int)System.IO.Ports.StopBits.One;
+            powerSupplyOptionsData.CommunicationOptions.Partiy = (int)System.IO.Ports.Parity.Even;
             powerSupplyOptionsData.CommunicationOptions.ReadTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.WriteTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.ReadBufferSize = 4096;
@@ -773,10 +773,10 @@ namespace LORREVEX.Forms
         {
             numberChannels = 1;
             powerSupplyOptionsData.CommunicationOptions.Baudrate = "9600";
-            powerSupplyOptionsData.CommunicationOptions.Handshake = 0;
+            powerSupplyOptionsData.CommunicationOptions.Handshake = (int)System.IO.Ports.Handshake.None;
             powerSupplyOptionsData.CommunicationOptions.DataBits = 8;
-            powerSupplyOptionsData.CommunicationOptions.StopBits = 1;
-            powerSupplyOptionsData.CommunicationOptions.Partiy = 2;
+            powerSupplyOptionsData.CommunicationOptions.StopBits = (int)System.IO.Ports.StopBits.One;
+            powerSupplyOptionsData.CommunicationOptions.Partiy = (int)System.IO.Ports.Parity.Even;
             powerSupplyOptionsData.CommunicationOptions.ReadTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.WriteTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.ReadBufferSize = 4096;
@@ -790,10 +790,10 @@ namespace LORREVEX.Forms
         {
             numberChannels = 1;
             powerSupplyOptionsData.CommunicationOptions.Baudrate = "9600";
-            powerSupplyOptionsData.CommunicationOptions.Handshake = 0;
+            powerSupplyOptionsData.CommunicationOptions.Handshake = (int)System.IO.Ports.Handshake.None;
             powerSupplyOptionsData.CommunicationOptions.DataBits = 8;
-            powerSupplyOptionsData.CommunicationOptions.StopBits = 1;
-            powerSupplyOptionsData.CommunicationOptions.Partiy = 2;
+            powerSupplyOptionsData.CommunicationOptions.StopBits = (int)System.IO.Ports.StopBits.One;
+            powerSupplyOptionsData.CommunicationOptions.Partiy = (int)System.IO.Ports.Parity.Even;
             powerSupplyOptionsData.CommunicationOptions.ReadTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.WriteTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.ReadBufferSize = 4096;
@@ -807,10 +807,10 @@ namespace LORREVEX.Forms
         {
             numberChannels = 1;
             powerSupplyOptionsData.CommunicationOptions.Baudrate = "9600";
-            powerSupplyOptionsData.CommunicationOptions.Handshake = 0;
+            powerSupplyOptionsData.CommunicationOptions.Handshake = (int)System.IO.Ports.Handshake.None;
             powerSupplyOptionsData.CommunicationOptions.DataBits = 8;
-            powerSupplyOptionsData.CommunicationOptions.StopBits = 1;
-            powerSupplyOptionsData.CommunicationOptions.Partiy = 2;
+            powerSupplyOptionsData.CommunicationOptions.StopBits = (int)System.IO.Ports.StopBits.One;
+            powerSupplyOptionsData.CommunicationOptions.Partiy = (int)System.IO.Ports.Parity.Even;
             powerSupplyOptionsData.CommunicationOptions.ReadTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.WriteTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.ReadBufferSize = 4096;
@@ -824,10 +824,10 @@ namespace LORREVEX.Forms
         {
             numberChannels = 2;
             powerSupplyOptionsData.CommunicationOptions.Baudrate = "9600";
-            powerSupplyOptionsData.CommunicationOptions.Handshake = 0;
+            powerSupplyOptionsData.CommunicationOptions.Handshake = (int)System.IO.Ports.Handshake.None;
             powerSupplyOptionsData.CommunicationOptions.DataBits = 8;
-            powerSupplyOptionsData.CommunicationOptions.StopBits = 1;
-            powerSupplyOptionsData.CommunicationOptions.Partiy = 2;
+            powerSupplyOptionsData.CommunicationOptions.StopBits = (int)System.IO.Ports.StopBits.One;
+            powerSupplyOptionsData.CommunicationOptions.Partiy = (int)System.IO.Ports.Parity.Even;
             powerSupplyOptionsData.CommunicationOptions.ReadTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.WriteTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.ReadBufferSize = 4096;
@@ -843,10 +843,10 @@ namespace LORREVEX.Forms
             // programmablauf geht nicht auf unterschiedliche channel ein.
             numberChannels = 1;
             powerSupplyOptionsData.CommunicationOptions.Baudrate = "9600";
-            powerSupplyOptionsData.CommunicationOptions.Handshake = 0;
+            powerSupplyOptionsData.CommunicationOptions.Handshake = (int)System.IO.Ports.Handshake.None;
             powerSupplyOptionsData.CommunicationOptions.DataBits = 8;
-            powerSupplyOptionsData.CommunicationOptions.StopBits = 1;
-            powerSupplyOptionsData.CommunicationOptions.Partiy = 2;
+            powerSupplyOptionsData.CommunicationOptions.StopBits = (int)System.IO.Ports.StopBits.One;
+            powerSupplyOptionsData.CommunicationOptions.Partiy = (int)System.IO.Ports.Parity.Even;
             powerSupplyOptionsData.CommunicationOptions.ReadTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.WriteTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.ReadBufferSize = 4096;
@@ -863,10 +863,10 @@ namespace LORREVEX.Forms
             // The Toellner and Lambda serial devices take their baud rate from the top-level
             // option, so it stays configurable, while the other serial settings stay fixed.
             powerSupplyOptionsData.CommunicationOptions.Baudrate = powerSupplyOptionsData.Baudrate;
-            powerSupplyOptionsData.CommunicationOptions.Handshake = 3;
+            powerSupplyOptionsData.CommunicationOptions.Handshake = (int)System.IO.Ports.Handshake.RequestToSendXOnXOff;
             powerSupplyOptionsData.CommunicationOptions.DataBits = 8;
-            powerSupplyOptionsData.CommunicationOptions.StopBits = 1;
-            powerSupplyOptionsData.CommunicationOptions.Partiy = 2;
+            powerSupplyOptionsData.CommunicationOptions.StopBits = (int)System.IO.Ports.StopBits.One;
+            powerSupplyOptionsData.CommunicationOptions.Partiy = (int)System.IO.Ports.Parity.Even;
             powerSupplyOptionsData.CommunicationOptions.ReadTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.WriteTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.ReadBufferSize = 4096;
@@ -880,10 +880,10 @@ namespace LORREVEX.Forms
         {
             numberChannels = 2;
             powerSupplyOptionsData.CommunicationOptions.Baudrate = powerSupplyOptionsData.Baudrate;
-            powerSupplyOptionsData.CommunicationOptions.Handshake = 3;
+            powerSupplyOptionsData.CommunicationOptions.Handshake = (int)System.IO.Ports.Handshake.RequestToSendXOnXOff;
             powerSupplyOptionsData.CommunicationOptions.DataBits = 8;
-            powerSupplyOptionsData.CommunicationOptions.StopBits = 1;
-            powerSupplyOptionsData.CommunicationOptions.Partiy = 2;
+            powerSupplyOptionsData.CommunicationOptions.StopBits = (int)System.IO.Ports.StopBits.One;
+            powerSupplyOptionsData.CommunicationOptions.Partiy = (int)System.IO.Ports.Parity.Even;
             powerSupplyOptionsData.CommunicationOptions.ReadTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.WriteTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.ReadBufferSize = 4096;
@@ -897,10 +897,10 @@ namespace LORREVEX.Forms
         {
             numberChannels = 1;
             powerSupplyOptionsData.CommunicationOptions.Baudrate = powerSupplyOptionsData.Baudrate;
-            powerSupplyOptionsData.CommunicationOptions.Handshake = 0;
+            powerSupplyOptionsData.CommunicationOptions.Handshake = (int)System.IO.Ports.Handshake.None;
             powerSupplyOptionsData.CommunicationOptions.DataBits = 8;
-            powerSupplyOptionsData.CommunicationOptions.StopBits = 1;
-            powerSupplyOptionsData.CommunicationOptions.Partiy = 2;
+            powerSupplyOptionsData.CommunicationOptions.StopBits = (int)System.IO.Ports.StopBits.One;
+            powerSupplyOptionsData.CommunicationOptions.Partiy = (int)System.IO.Ports.Parity.Even;
             powerSupplyOptionsData.CommunicationOptions.ReadTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.WriteTimeout = 1000;
             powerSupplyOptionsData.CommunicationOptions.ReadBufferSize = 4096;

@@ -18,7 +18,7 @@ namespace LORREVEX.Framework.Options
             PortNumber = 1;
             Baudrate = "9600";
             DataBits = 8;
-            StopBits = 1;
+            StopBits = (int)System.IO.Ports.StopBits.One;
             ReadTimeout = 1000;
             WriteTimeout = 1000;
             ReadBufferSize = 4096;
