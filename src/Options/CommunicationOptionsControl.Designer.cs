@@ -24,7 +24,7 @@ namespace LORREVEX.Options
         private LORREVEX.Framework.Controls.LORREVEXCheckBox autoOpenCheckBox;
         private LORREVEX.Framework.Controls.LORREVEXCheckBox activeCheckBox;
         private System.Windows.Forms.Label primaryAddressLabel;
-        private LORREVEX.Framework.Controls.LORREVEXNumericUpDown primaryAdressNumericUpDown;
+        private LORREVEX.Framework.Controls.LORREVEXNumericUpDown primaryAddressNumericUpDown;
         private System.Windows.Forms.ComboBox deviceTypeComboBox;
         private System.Windows.Forms.Label deviceTypeLabel;
         private LORREVEX.Framework.Controls.LORREVEXNumericUpDown comPortNumericUpDown;
@@ -44,7 +44,7 @@ namespace LORREVEX.Options
             this.autoOpenCheckBox = new LORREVEX.Framework.Controls.LORREVEXCheckBox();
             this.activeCheckBox = new LORREVEX.Framework.Controls.LORREVEXCheckBox();
             this.primaryAddressLabel = new System.Windows.Forms.Label();
-            this.primaryAdressNumericUpDown = new LORREVEX.Framework.Controls.LORREVEXNumericUpDown();
+            this.primaryAddressNumericUpDown = new LORREVEX.Framework.Controls.LORREVEXNumericUpDown();
             this.deviceTypeComboBox = new System.Windows.Forms.ComboBox();
             this.deviceTypeLabel = new System.Windows.Forms.Label();
             this.comPortNumericUpDown = new LORREVEX.Framework.Controls.LORREVEXNumericUpDown();
@@ -53,7 +53,7 @@ namespace LORREVEX.Options
             this.baudrateLabel = new System.Windows.Forms.Label();
             this.baudrateCombobox = new System.Windows.Forms.ComboBox();
             ((System.ComponentModel.ISupportInitialize)(this.boardIdNumericUpDown)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.primaryAdressNumericUpDown)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.primaryAddressNumericUpDown)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.comPortNumericUpDown)).BeginInit();
             this.SuspendLayout();
             // 
@@ -142,30 +142,30 @@ namespace LORREVEX.Options
             this.primaryAddressLabel.TabIndex = 206;
             this.primaryAddressLabel.Text = "Primary Address";
             // 
-            // primaryAdressNumericUpDown
+            // primaryAddressNumericUpDown
             // 
-            this.primaryAdressNumericUpDown.AllowedTestMode = LORREVEX.Framework.Options.TestMode.None;
-            this.primaryAdressNumericUpDown.AllowedUserLevel = LORREVEX.Framework.Options.UserLevel.Operator;
-            this.primaryAdressNumericUpDown.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            this.primaryAddressNumericUpDown.AllowedTestMode = LORREVEX.Framework.Options.TestMode.None;
+            this.primaryAddressNumericUpDown.AllowedUserLevel = LORREVEX.Framework.Options.UserLevel.Operator;
+            this.primaryAddressNumericUpDown.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.primaryAdressNumericUpDown.DoubleValue = 0D;
-            this.primaryAdressNumericUpDown.Location = new System.Drawing.Point(97, 60);
-            this.primaryAdressNumericUpDown.Maximum = new decimal(new int[] {
+            this.primaryAddressNumericUpDown.DoubleValue = 0D;
+            this.primaryAddressNumericUpDown.Location = new System.Drawing.Point(97, 60);
+            this.primaryAddressNumericUpDown.Maximum = new decimal(new int[] {
             255,
             0,
             0,
             0});
-            this.primaryAdressNumericUpDown.Name = "primaryAdressNumericUpDown";
-            this.primaryAdressNumericUpDown.Persistent = false;
-            this.primaryAdressNumericUpDown.SetEvent = null;
-            this.primaryAdressNumericUpDown.SetString = null;
-            this.primaryAdressNumericUpDown.SetValue = null;
-            this.primaryAdressNumericUpDown.Size = new System.Drawing.Size(123, 20);
-            this.primaryAdressNumericUpDown.StringValue = null;
-            this.primaryAdressNumericUpDown.TabIndex = 208;
-            this.primaryAdressNumericUpDown.Tag = "Value:CommunicationOptions.PrimaryAddress";
-            this.primaryAdressNumericUpDown.TestMode = LORREVEX.Framework.Options.TestMode.None;
-            this.primaryAdressNumericUpDown.UserLevel = LORREVEX.Framework.Options.UserLevel.Operator;
+            this.primaryAddressNumericUpDown.Name = "primaryAddressNumericUpDown";
+            this.primaryAddressNumericUpDown.Persistent = false;
+            this.primaryAddressNumericUpDown.SetEvent = null;
+            this.primaryAddressNumericUpDown.SetString = null;
+            this.primaryAddressNumericUpDown.SetValue = null;
+            this.primaryAddressNumericUpDown.Size = new System.Drawing.Size(123, 20);
+            this.primaryAddressNumericUpDown.StringValue = null;
+            this.primaryAddressNumericUpDown.TabIndex = 208;
+            this.primaryAddressNumericUpDown.Tag = "Value:CommunicationOptions.PrimaryAddress";
+            this.primaryAddressNumericUpDown.TestMode = LORREVEX.Framework.Options.TestMode.None;
+            this.primaryAddressNumericUpDown.UserLevel = LORREVEX.Framework.Options.UserLevel.Operator;
             // 
             // deviceTypeComboBox
             // 
@@ -299,7 +299,7 @@ namespace LORREVEX.Options
             this.Controls.Add(this.comPortLabel);
             this.Controls.Add(this.deviceTypeLabel);
             this.Controls.Add(this.deviceTypeComboBox);
-            this.Controls.Add(this.primaryAdressNumericUpDown);
+            this.Controls.Add(this.primaryAddressNumericUpDown);
             this.Controls.Add(this.primaryAddressLabel);
             this.Controls.Add(this.boardIdNumericUpDown);
             this.Controls.Add(this.boardIdLabel);
@@ -309,7 +309,7 @@ namespace LORREVEX.Options
             this.Size = new System.Drawing.Size(223, 227);
             this.Title = "Power supply";
             ((System.ComponentModel.ISupportInitialize)(this.boardIdNumericUpDown)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.primaryAdressNumericUpDown)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.primaryAddressNumericUpDown)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.comPortNumericUpDown)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -39,12 +39,12 @@ namespace LORREVEX.Options
         {
             // SelectedItem is assumed non-null; clearing the selection raises this event with no
             // item and would throw here.
-            string text = deviceTypeComboBox.SelectedItem.ToString();
+            string deviceTypeText = deviceTypeComboBox.SelectedItem.ToString();
             // Turns the item text into an enum name by dropping "/" and spaces, e.g. "Gossen SSP
             // 120/240/320 via RS232" becomes "GossenSSP120240320viaRS232". Each item in the
             // designer list must map this way to a PowerSupplyType member, or Enum.Parse throws
             // ArgumentException.
-            PowerSupplyType deviceType = (PowerSupplyType)Enum.Parse(typeof(PowerSupplyType), text.Replace("/", "").Replace(" ", ""));
+            PowerSupplyType deviceType = (PowerSupplyType)Enum.Parse(typeof(PowerSupplyType), deviceTypeText.Replace("/", "").Replace(" ", ""));
 
             // Every case sets all ten visibility flags and the hint text, so the result never
             // depends on the previous selection. A type with no case leaves the previous layout as
@@ -57,7 +57,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = false;
                     comPortLabel.Visible = false;
                     primaryAddressLabel.Visible = true;
-                    primaryAdressNumericUpDown.Visible = true;
+                    primaryAddressNumericUpDown.Visible = true;
                     boardIdNumericUpDown.Visible = true;
                     boardIdLabel.Visible = true;
                     hintLabel.Visible = false;
@@ -71,7 +71,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = true;
                     comPortLabel.Visible = true;
                     primaryAddressLabel.Visible = false;
-                    primaryAdressNumericUpDown.Visible = false;
+                    primaryAddressNumericUpDown.Visible = false;
                     boardIdNumericUpDown.Visible = false;
                     boardIdLabel.Visible = false;
                     hintLabel.Visible = true;
@@ -83,7 +83,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = true;
                     comPortLabel.Visible = true;
                     primaryAddressLabel.Visible = false;
-                    primaryAdressNumericUpDown.Visible = false;
+                    primaryAddressNumericUpDown.Visible = false;
                     boardIdNumericUpDown.Visible = false;
                     boardIdLabel.Visible = false;
                     hintLabel.Visible = true;
@@ -97,7 +97,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = true;
                     comPortLabel.Visible = true;
                     primaryAddressLabel.Visible = false;
-                    primaryAdressNumericUpDown.Visible = false;
+                    primaryAddressNumericUpDown.Visible = false;
                     boardIdNumericUpDown.Visible = false;
                     boardIdLabel.Visible = false;
                     hintLabel.Visible = true;
@@ -112,7 +112,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = true;
                     comPortLabel.Visible = true;
                     primaryAddressLabel.Visible = false;
-                    primaryAdressNumericUpDown.Visible = false;
+                    primaryAddressNumericUpDown.Visible = false;
                     boardIdNumericUpDown.Visible = false;
                     boardIdLabel.Visible = false;
                     hintLabel.Visible = true;
@@ -125,7 +125,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = true;
                     comPortLabel.Visible = true;
                     primaryAddressLabel.Visible = false;
-                    primaryAdressNumericUpDown.Visible = false;
+                    primaryAddressNumericUpDown.Visible = false;
                     boardIdNumericUpDown.Visible = false;
                     boardIdLabel.Visible = false;
                     hintLabel.Visible = true;
@@ -137,7 +137,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = false;
                     comPortLabel.Visible = false;
                     primaryAddressLabel.Visible = true;
-                    primaryAdressNumericUpDown.Visible = true;
+                    primaryAddressNumericUpDown.Visible = true;
                     boardIdNumericUpDown.Visible = true;
                     boardIdLabel.Visible = true;
                     hintLabel.Visible = false;
@@ -149,7 +149,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = false;
                     comPortLabel.Visible = false;
                     primaryAddressLabel.Visible = true;
-                    primaryAdressNumericUpDown.Visible = true;
+                    primaryAddressNumericUpDown.Visible = true;
                     boardIdNumericUpDown.Visible = true;
                     boardIdLabel.Visible = true;
                     hintLabel.Visible = false;
@@ -161,7 +161,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = false;
                     comPortLabel.Visible = false;
                     primaryAddressLabel.Visible = true;
-                    primaryAdressNumericUpDown.Visible = true;
+                    primaryAddressNumericUpDown.Visible = true;
                     boardIdNumericUpDown.Visible = true;
                     boardIdLabel.Visible = true;
                     hintLabel.Visible = false;
@@ -174,7 +174,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = false;
                     comPortLabel.Visible = false;
                     primaryAddressLabel.Visible = true;
-                    primaryAdressNumericUpDown.Visible = true;
+                    primaryAddressNumericUpDown.Visible = true;
                     boardIdNumericUpDown.Visible = true;
                     boardIdLabel.Visible = true;
                     hintLabel.Visible = false;
@@ -186,7 +186,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = true;
                     comPortLabel.Visible = true;
                     primaryAddressLabel.Visible = false;
-                    primaryAdressNumericUpDown.Visible = false;
+                    primaryAddressNumericUpDown.Visible = false;
                     boardIdNumericUpDown.Visible = false;
                     boardIdLabel.Visible = false;
                     hintLabel.Visible = true;
@@ -198,7 +198,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = true;
                     comPortLabel.Visible = true;
                     primaryAddressLabel.Visible = false;
-                    primaryAdressNumericUpDown.Visible = false;
+                    primaryAddressNumericUpDown.Visible = false;
                     boardIdNumericUpDown.Visible = false;
                     boardIdLabel.Visible = false;
                     hintLabel.Visible = true;
@@ -210,7 +210,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = true;
                     comPortLabel.Visible = true;
                     primaryAddressLabel.Visible = false;
-                    primaryAdressNumericUpDown.Visible = false;
+                    primaryAddressNumericUpDown.Visible = false;
                     boardIdNumericUpDown.Visible = false;
                     boardIdLabel.Visible = false;
                     hintLabel.Visible = true;
@@ -222,7 +222,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = false;
                     comPortLabel.Visible = false;
                     primaryAddressLabel.Visible = true;
-                    primaryAdressNumericUpDown.Visible = true;
+                    primaryAddressNumericUpDown.Visible = true;
                     boardIdNumericUpDown.Visible = true;
                     boardIdLabel.Visible = true;
                     hintLabel.Visible = false;
@@ -234,7 +234,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = false;
                     comPortLabel.Visible = false;
                     primaryAddressLabel.Visible = true;
-                    primaryAdressNumericUpDown.Visible = true;
+                    primaryAddressNumericUpDown.Visible = true;
                     boardIdNumericUpDown.Visible = true;
                     boardIdLabel.Visible = true;
                     hintLabel.Visible = false;
@@ -248,7 +248,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = true;
                     comPortLabel.Visible = true;
                     primaryAddressLabel.Visible = false;
-                    primaryAdressNumericUpDown.Visible = false;
+                    primaryAddressNumericUpDown.Visible = false;
                     boardIdNumericUpDown.Visible = false;
                     boardIdLabel.Visible = false;
                     hintLabel.Visible = true;
@@ -263,7 +263,7 @@ namespace LORREVEX.Options
                     comPortNumericUpDown.Visible = false;
                     comPortLabel.Visible = false;
                     primaryAddressLabel.Visible = false;
-                    primaryAdressNumericUpDown.Visible = false;
+                    primaryAddressNumericUpDown.Visible = false;
                     boardIdNumericUpDown.Visible = false;
                     boardIdLabel.Visible = false;
                     hintLabel.Visible = true;
@@ -278,7 +278,7 @@ namespace LORREVEX.Options
             // with the display string.
             if (settingsOptionsControl != null)
             {
-                settingsOptionsControl.SetNumberChannels(text);
+                settingsOptionsControl.SetNumberChannels(deviceTypeText);
             }
         }
     }

@@ -51,13 +51,13 @@ namespace LORREVEX.POWERSUPPLY
 		{ }
 
 		/// <summary>
-		/// The default reports -9.99999999e+08 for both values, the same marker GetValue uses for
-		/// no value. Scripts that measure must override this.
+		/// The default reports Card.NoValue for both values, the same marker GetValue uses for no
+		/// value. Scripts that measure must override this.
 		/// </summary>
 		public virtual void OnMeasure( out double voltage, out double current, bool cyclic, int channel )
 		{
-			voltage = -9.99999999e+08;
-			current = -9.99999999e+08;
+			voltage = Card.NoValue;
+			current = Card.NoValue;
 		}
 
 		public virtual void OnSetSense( bool sense, int channel, bool powerOn )
@@ -141,10 +141,10 @@ namespace LORREVEX.Forms
 			/// <param name="logger">Logger.</param>
 			/// <param name="trace">Trace.</param>
 			/// <param name="settingsOptions">The settings options.</param>
-			public Settings( Logger logger, Trace trace, LORREVEX.Options.SettingsOptions settingsOptions, PowerSupply powerSupply, Chart chart, int instance, decimal maxVoltage, decimal maxCurrent )
+			public Settings( Logger logger, Trace trace, LORREVEX.Options.SettingsOptions settingsOptions, PowerSupply powerSupply, Chart chart, int channel, decimal maxVoltage, decimal maxCurrent )
 				: base( logger, trace, settingsOptions.CardName, -1, settingsOptions )
 			{
-				channel = instance; 
+				this.channel = channel; 
 				// The limit is the lower of the configured and device maximum. Example: 30 V
 				// configured on a 24 V device gives 24 V.
 				this.maxVoltage = Math.Min( maxVoltage, (decimal) powerSupply.VoltageMaximum );
@@ -414,10 +414,10 @@ namespace LORREVEX.Forms
 			/// </summary>
 			public override int SetEvent( string name, bool query, bool store )
 			{
-				int h = 0;
+				int nbFound = 0;
 				if ( name == "PowerOn" )
 				{
-					h++;
+					nbFound++;
 					if ( !query )
 					{
 						this.powerOn = true;
@@ -426,14 +426,14 @@ namespace LORREVEX.Forms
 				}
 				else if ( name == "PowerOff" )
 				{
-					h++;
+					nbFound++;
 					if ( !query )
 					{
 						this.powerOn = false;
 						IOAction( );
 					}
 				}
-				return h;
+				return nbFound;
 			}
 
 			/// <summary>
@@ -445,11 +445,11 @@ namespace LORREVEX.Forms
 			/// <returns>Found flag.</returns>
 			public override int SetValue( string name, string value, bool query, bool store )
 			{
-				int h = 0;
+				int nbFound = 0;
 				switch ( name )
 				{
 				case "Voltage":
-					h++;
+					nbFound++;
 					if ( !query )
 					{
 						this.voltageAnalogOutputControl.Value = Convert.ToDecimal( value );
@@ -457,7 +457,7 @@ namespace LORREVEX.Forms
 					}
 					break;
 				case "Current":
-					h++;
+					nbFound++;
 					if ( !query )
 					{
 						this.currentAnalogOutputControl.Value = Convert.ToDecimal( value );
@@ -465,7 +465,7 @@ namespace LORREVEX.Forms
 					}
 					break;
 				case "Fan":
-					h++;
+					nbFound++;
 					if ( !query )
 					{
 						// Any non-zero number turns the fan on, e.g. "1" or "0.5". "0" turns it
@@ -475,7 +475,7 @@ namespace LORREVEX.Forms
 					}
 					break;
 				case "Sense":
-					h++;
+					nbFound++;
 					if ( !query )
 					{
 						this.sense = Convert.ToDecimal( value ) != 0;
@@ -483,7 +483,7 @@ namespace LORREVEX.Forms
 					}
 					break;
 				}
-				return h;
+				return nbFound;
 			}
 
 			/// <summary>
@@ -495,31 +495,31 @@ namespace LORREVEX.Forms
 			/// <returns>Found flag.</returns>
 			public override int GetValue( string name, out double value, bool query, bool stored )
 			{
-				value = -9.99999999e+08;
-				int h = 0;
+				value = NoValue;
+				int nbFound = 0;
 				switch ( name )
 				{
 				case "Voltage":
-					h++;
+					nbFound++;
 					if ( !query ) value = (double) this.voltageAnalogOutputControl.Value;
 					break;
 				case "Current":
-					h++;
+					nbFound++;
 					if ( !query )
 					{
 						value = (double) this.currentAnalogOutputControl.Value;
 					}
 					break;
 				case "Fan":
-					h++;
+					nbFound++;
 					if ( !query ) value = this.fan ? 1 : 0;
 					break;
 				case "Sense":
-					h++;
+					nbFound++;
 					if ( !query ) value = this.sense ? 1 : 0;
 					break;
 				}
-				return h;
+				return nbFound;
 			}
 
 			public override void RegisterVirtualInterface()
