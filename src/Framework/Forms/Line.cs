@@ -242,13 +242,13 @@ namespace LORREVEX.Framework.Forms
         /// <summary>
         /// Logs a line of the given type and colour.
         /// </summary>
-        protected void Logging(TraceLevel traceLevel, string text, string type, string data, Color color, bool b)
+        protected void Logging(TraceLevel traceLevel, string message, string type, string comment, Color color, bool b)
         {
             if (Trace != null)
             {
-                Trace.Write(traceLevel, Text, type, text, data);
+                Trace.Write(traceLevel, Text, type, message, comment);
             }
-            AddLine(type, text, data, color);
+            AddLine(type, message, comment, color);
         }
 
         /// <summary>

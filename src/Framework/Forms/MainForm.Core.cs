@@ -221,7 +221,7 @@ namespace LORREVEX.Framework.Forms
             InitializeForms();
             RegisterVirtualInterface();
             IsInitialized = true;
-            InitializeMainformLayout();
+            InitializeMainFormLayout();
             if (Options.DockContent != string.Empty)
             {
                 LoadDockContent(Options.DockContent);

@@ -19,7 +19,7 @@ namespace LORREVEX.Framework.Forms
         private ToolStripSeparator toolStripMenuItem1;
         private ToolStripMenuItem virtualInterfaceToolStripMenuItem;
         private ToolStripMenuItem scriptEditorToolStripMenuItem;
-        private ToolStripSeparator globalVariablesSpliiterToolStripMenuItem;
+        private ToolStripSeparator globalVariablesSplitterToolStripMenuItem;
         private ToolStripMenuItem globalVariablesToolStripMenuItem;
         private ToolStripMenuItem statusLightToolStripMenuItem;
         private ToolStripSeparator layoutSpaceToolStripMenuItem;
@@ -66,7 +66,7 @@ namespace LORREVEX.Framework.Forms
             toolStripMenuItem1 = new ToolStripSeparator();
             virtualInterfaceToolStripMenuItem = new ToolStripMenuItem();
             scriptEditorToolStripMenuItem = new ToolStripMenuItem();
-            globalVariablesSpliiterToolStripMenuItem = new ToolStripSeparator();
+            globalVariablesSplitterToolStripMenuItem = new ToolStripSeparator();
             globalVariablesToolStripMenuItem = new ToolStripMenuItem();
             statusLightToolStripMenuItem = new ToolStripMenuItem();
             layoutSpaceToolStripMenuItem = new ToolStripSeparator();
@@ -144,7 +144,7 @@ namespace LORREVEX.Framework.Forms
             toolStripMenuItem1,
             virtualInterfaceToolStripMenuItem,
             scriptEditorToolStripMenuItem,
-            globalVariablesSpliiterToolStripMenuItem,
+            globalVariablesSplitterToolStripMenuItem,
             globalVariablesToolStripMenuItem,
             statusLightToolStripMenuItem,
             layoutSpaceToolStripMenuItem,

@@ -27,7 +27,7 @@ namespace LORREVEX.Framework.Forms
     {
         #region private
 
-        #region mehthods
+        #region methods
 
         #region init
         private void InitRemoting()
@@ -128,7 +128,7 @@ namespace LORREVEX.Framework.Forms
             }
         }
                 
-        private void InitializeMainformLayout()
+        private void InitializeMainFormLayout()
         {
             MainFormLayout mainFormLayout = Options.MainFormLayout;
 
@@ -235,7 +235,7 @@ namespace LORREVEX.Framework.Forms
             }
             ToolMonitors = null;
 
-            // Deinitalize remoting
+            // Deinitialize remoting
             if (ipcChannel != null)
             {
                 try
@@ -370,7 +370,7 @@ namespace LORREVEX.Framework.Forms
         {
             ToolsOptions toolsOptions = Options.ToolsOptions;
             
-            AdjustLineOptionsLength(toolsOptions);
+            AdjustToolOptionsLength(toolsOptions);
 
             toolsToolStripMenuItem.DropDownItems.Clear();
 
@@ -429,7 +429,7 @@ namespace LORREVEX.Framework.Forms
         {
             LogicDesignerBaseOptions logicDesignerBaseOptions = Options.LogicDesignerBaseOptions;
 
-            AdjustLineOptionsLength(logicDesignerBaseOptions);
+            AdjustLogicDesignerOptionsLength(logicDesignerBaseOptions);
 
             layoutToolStripMenuItem.DropDownItems.Clear();
 
@@ -438,7 +438,7 @@ namespace LORREVEX.Framework.Forms
             layoutSpaceToolStripMenuItem.Visible = show;
             if (show && SupportLogicDesigner)
             {
-                List<LogicDesigner> al = new List<LogicDesigner>();
+                List<LogicDesigner> logicDesigners = new List<LogicDesigner>();
 
                 for (int index = 0; index < logicDesignerBaseOptions.NumberDesigners; index++)
                 {
@@ -452,14 +452,14 @@ namespace LORREVEX.Framework.Forms
                     LogicDesigner logicDesigner = new LogicDesigner(Logger, Trace, logicDesignerOptions, logicDesignerOptions.CardName, this);
 
                     AddDockForm(logicDesigner, layoutToolStripMenuItem.DropDownItems.Add(string.Empty));
-                    al.Add(logicDesigner);
+                    logicDesigners.Add(logicDesigner);
                 }
                 
-                LogicDesigners = al.ToArray();
+                LogicDesigners = logicDesigners.ToArray();
 
-                foreach(LogicDesigner ld in LogicDesigners)
+                foreach(LogicDesigner logicDesigner in LogicDesigners)
                 {
-                    ld.SetDesigners(LogicDesigners);
+                    logicDesigner.SetDesigners(LogicDesigners);
                 }
 
                 CardParameter param = new CardParameter();
@@ -573,7 +573,7 @@ namespace LORREVEX.Framework.Forms
             GlobalVariables = new GlobalVariables(Logger, Trace, Options.GlobalVariablesOptions, globalVariableList);
             AddDockForm(GlobalVariables, globalVariablesToolStripMenuItem);
             globalVariablesToolStripMenuItem.Visible = true;
-            globalVariablesSpliiterToolStripMenuItem.Visible = true;
+            globalVariablesSplitterToolStripMenuItem.Visible = true;
             #endregion
         }
 
@@ -656,8 +656,8 @@ namespace LORREVEX.Framework.Forms
                             parent = (ToolStripMenuItem)parent.DropDownItems.Add(item);
                         }
                     }
-                    ToolStripItem item2 = parent.DropDownItems.Add("Screen " + index.ToString());
-                    AddDockForm(UserScreen[index], item2);
+                    ToolStripItem screenItem = parent.DropDownItems.Add("Screen " + index.ToString());
+                    AddDockForm(UserScreen[index], screenItem);
                 }
                 else
                 {
@@ -789,43 +789,43 @@ namespace LORREVEX.Framework.Forms
         }
        
 
-        private static void AdjustLineOptionsLength(ToolsOptions toolsOptions)
+        private static void AdjustToolOptionsLength(ToolsOptions toolsOptions)
         {
             if (toolsOptions.ToolOptions.Length != toolsOptions.Count)
             {
-                List<ToolOptions> lineOptionsList = new List<ToolOptions>();
-                lineOptionsList.AddRange(toolsOptions.ToolOptions);
+                List<ToolOptions> toolOptionsList = new List<ToolOptions>();
+                toolOptionsList.AddRange(toolsOptions.ToolOptions);
 
-                while (lineOptionsList.Count > toolsOptions.Count)
+                while (toolOptionsList.Count > toolsOptions.Count)
                 {
-                    lineOptionsList.RemoveAt(lineOptionsList.Count - 1);
+                    toolOptionsList.RemoveAt(toolOptionsList.Count - 1);
                 }
-                while (lineOptionsList.Count < toolsOptions.Count)
+                while (toolOptionsList.Count < toolsOptions.Count)
                 {
-                    lineOptionsList.Add(new ToolOptions());
+                    toolOptionsList.Add(new ToolOptions());
                 }
 
-                toolsOptions.ToolOptions = lineOptionsList.ToArray();
+                toolsOptions.ToolOptions = toolOptionsList.ToArray();
             }
         }
 
-        private static void AdjustLineOptionsLength(LogicDesignerBaseOptions logicDesignerBaseOptions)
+        private static void AdjustLogicDesignerOptionsLength(LogicDesignerBaseOptions logicDesignerBaseOptions)
         {
             if (logicDesignerBaseOptions.LogicDesignerOptions.Length != logicDesignerBaseOptions.NumberDesigners)
             {
-                List<LogicDesignerOptions> lineOptionsList = new List<LogicDesignerOptions>();
-                lineOptionsList.AddRange(logicDesignerBaseOptions.LogicDesignerOptions);
+                List<LogicDesignerOptions> logicDesignerOptionsList = new List<LogicDesignerOptions>();
+                logicDesignerOptionsList.AddRange(logicDesignerBaseOptions.LogicDesignerOptions);
 
-                while (lineOptionsList.Count > logicDesignerBaseOptions.NumberDesigners)
+                while (logicDesignerOptionsList.Count > logicDesignerBaseOptions.NumberDesigners)
                 {
-                    lineOptionsList.RemoveAt(lineOptionsList.Count - 1);
+                    logicDesignerOptionsList.RemoveAt(logicDesignerOptionsList.Count - 1);
                 }
-                while (lineOptionsList.Count < logicDesignerBaseOptions.NumberDesigners)
+                while (logicDesignerOptionsList.Count < logicDesignerBaseOptions.NumberDesigners)
                 {
-                    lineOptionsList.Add(new LogicDesignerOptions());
+                    logicDesignerOptionsList.Add(new LogicDesignerOptions());
                 }
 
-                logicDesignerBaseOptions.LogicDesignerOptions = lineOptionsList.ToArray();
+                logicDesignerBaseOptions.LogicDesignerOptions = logicDesignerOptionsList.ToArray();
             }
         }
         #endregion

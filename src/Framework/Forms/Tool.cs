@@ -97,11 +97,11 @@ namespace LORREVEX.Framework.Forms {
                 this.InvokeMethod(this.serverInterface, "Show");
                 // The server returns the window handle as a 32-bit unsigned value. It is widened
                 // through long before it becomes a pointer.
-                uint val = (uint)this.InvokeMethod(this.serverInterface, "GetWindowHandle");
+                uint windowHandle = (uint)this.InvokeMethod(this.serverInterface, "GetWindowHandle");
                 // The window is activated first and then brought to the foreground, so it gets both
                 // focus and the top position.
-                Tool.SetActiveWindow((System.IntPtr)(long)val);
-                Tool.SetForegroundWindow((System.IntPtr)(long)val);
+                Tool.SetActiveWindow((System.IntPtr)(long)windowHandle);
+                Tool.SetForegroundWindow((System.IntPtr)(long)windowHandle);
             }
         }
         
