@@ -59,7 +59,7 @@ namespace PowerSupply.Tests
             Assert.Equal("Measure", method.GetName());
             Assert.Equal(2, method.GetHeaderNodes().Count);
             Assert.Same(body, method.GetBlock());
-            Assert.Same(variables, method.GetVaraibles());
+            Assert.Same(variables, method.GetVariables());
             Assert.Empty(method.GetConst().GetNodes());
             Assert.Equal("", new MethodeDefinition().GetName());
         }

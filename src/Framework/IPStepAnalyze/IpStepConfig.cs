@@ -70,10 +70,10 @@ namespace LORREVEX.Framework.IPStepAnalyze
 		}
 
 		/// <summary>
-		/// Gets the varaibles.
+		/// Gets the variables.
 		/// </summary>
-		/// <returns>The varaibles.</returns>
-		public VariableDeclaration GetVaraibles()
+		/// <returns>The variables.</returns>
+		public VariableDeclaration GetVariables()
 		{
 			foreach(IpStepNode p in this.GetNodes())
 				if(p is VariableDeclaration)

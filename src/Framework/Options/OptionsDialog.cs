@@ -99,8 +99,8 @@ namespace LORREVEX.Framework.Options
             // For example, "Tester" with instance "2" gives "LORREVEX.Tester.2", and no instance
             // gives "LORREVEX.Tester".
             var assemblyName = string.IsNullOrEmpty(programInstance) ? mainForm.AssemblyTitle : mainForm.AssemblyTitle + "." + mainForm.Program.Instance;
-            string computerName = string.Format("LORREVEX.{0}", assemblyName);
-            remotingOptionsControl = new RemotingOptionsControl(computerName);
+            string defaultChannel = string.Format("LORREVEX.{0}", assemblyName);
+            remotingOptionsControl = new RemotingOptionsControl(defaultChannel);
             this.setup = setup;
             MainForm = mainForm;
             //

@@ -74,14 +74,14 @@ namespace LORREVEX.Framework.Options
         }
 
         /// <summary>
-        /// Builds the page; computerName is the channel used when none is given, e.g.
+        /// Builds the page; defaultChannel is the channel used when none is given, e.g.
         /// "LORREVEX.PowerSupply".
         /// </summary>
-        public RemotingOptionsControl(string computerName)
+        public RemotingOptionsControl(string defaultChannel)
         {
             InitializeComponent();
             hintLabel.Text = string.Format("Empty channel: {0}\n\"port:name\" serves TCP on that port as well.",
-                string.IsNullOrEmpty(computerName) ? "LORREVEX.<program>" : computerName);
+                string.IsNullOrEmpty(defaultChannel) ? "LORREVEX.<program>" : defaultChannel);
         }
 
         private void InitializeComponent()

@@ -9,13 +9,13 @@ namespace LORREVEX.Framework.Options
     {
         private const string ContentDefault = "";
         private string _content;
-        private List<LORREVEX.Framework.Forms.UserControlPersistValue> _usps;
+        private List<LORREVEX.Framework.Forms.UserControlPersistValue> _userControlPersistValues;
 
         /// <summary>
         /// Matches ContentDefault, so a serializer that honours DefaultValue can skip Content when
         /// it is empty.
         /// </summary>
-        [System.ComponentModel.DefaultValue("")]
+        [System.ComponentModel.DefaultValue(ContentDefault)]
         public string Content
         {
             get { return this._content; }
@@ -24,8 +24,8 @@ namespace LORREVEX.Framework.Options
 
         public List<LORREVEX.Framework.Forms.UserControlPersistValue> UserControlPersistValues
         {
-            get { return this._usps; }
-            set { this._usps = value; }
+            get { return this._userControlPersistValues; }
+            set { this._userControlPersistValues = value; }
         }
 
         public UserScreenOptions() : base()
